@@ -1,0 +1,12 @@
+using UnityEngine;
+
+[SerializeField]
+public abstract class AnimalCharacter
+{
+    public AnimalAi AnimalAi;
+
+    public abstract void BeHit(AnimalPartsType partsType, float damage, Transform attacker);
+
+    public abstract void WhenAlertAdd();
+
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Start and Update are empty, so this component adds no behaviour of its own.
+/// </summary>
+public class SpecialTargetSpotComponet : MonoBehaviour 
+{
+
+	void Start () 
+    {
+		
+	}
+	
+	void Update () 
+	{
+        		
+	}
+}

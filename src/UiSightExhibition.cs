@@ -1,0 +1,146 @@
+using System.Linq;
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Loads and caches sight models by prefab path, and reports ready once the model for the last
+/// requested id is in the cache.
+/// </summary>
+public class UiSightExhibition
+{
+    private Dictionary<string, GameObject> _dicSightClone = new Dictionary<string, GameObject>();
+    private Dictionary<string, AsyncInstantiateGameObjectState> _dicLoadStates = new Dictionary<string, AsyncInstantiateGameObjectState>();
+    private Renderer[] _renderers;
+    private Transform _clonePool;
+    private bool _isReadyToShow;
+    private int _waitShowId;
+    public bool IsReadyToShow { get { return _isReadyToShow; } }
+
+    public UiSightExhibition()
+    {
+        GameObject obj = new GameObject("UiSightExhibitionPool");
+
+        GameObject.DontDestroyOnLoad(obj);
+
+        _clonePool = obj.transform;
+    }
+
+    public void LoadSight(int sightId)
+    {
+        _waitShowId = sightId;
+        _isReadyToShow = false;
+        // Removing before adding keeps exactly one CheckReady subscription, however many loads are
+        // requested.
+        TimerManager.Instance.UpdateEvent -= CheckReady;
+        TimerManager.Instance.UpdateEvent += CheckReady;
+
+        SightingContent temp = UtilsTools.FindSightingContent(sightId);
+
+        // A path that is already cached or loading is never loaded twice; CheckReady picks it up
+        // when it arrives.
+        if (_dicSightClone.ContainsKey(temp.PrefabPath))
+        {
+            return;
+        }
+
+        if (_dicLoadStates.ContainsKey(temp.PrefabPath))
+        {
+            return;
+        }
+
+        AsyncInstantiateGameObjectState loadState = ResourcesManager.Instance.AsyncInstantiateGameObject(temp.PrefabPath,
+            (clone) => OnAsyncLoadInstantiateComplete(clone, temp.PrefabPath));
+
+        _dicLoadStates.Add(temp.PrefabPath, loadState);
+    }
+
+    /// <summary>
+    /// Runs each frame until the clone for the most recently requested id arrives; earlier requests
+    /// are only cached.
+    /// </summary>
+    private void CheckReady()
+    {
+        SightingContent temp = UtilsTools.FindSightingContent(_waitShowId);
+        if (_dicSightClone.ContainsKey(temp.PrefabPath))
+        {
+            Reinitialize(_dicSightClone[temp.PrefabPath]);
+            Texture tex = UtilsTools.LoadTexture(temp.TexturePath);
+            SetTexture(tex);
+            _isReadyToShow = true;
+            TimerManager.Instance.UpdateEvent -= CheckReady;
+        }
+    }
+
+    private void OnAsyncLoadInstantiateComplete(GameObject clone, string prefabPath)
+    {
+        // Clones are parked hidden under the pool object and moved to layer 12 until they are
+        // placed on a gun.
+        clone.SetActive(false);
+        clone.transform.SetParent(_clonePool);
+        UtilsTools.SetLayer(clone, 12);
+
+        _dicSightClone.Add(prefabPath, clone);
+    }
+
+    public void ClearAllCloneAndInfo()
+    {
+        TimerManager.Instance.UpdateEvent -= CheckReady;
+
+        foreach (AsyncInstantiateGameObjectState asyncInstantiateGameObject in _dicLoadStates.Values)
+        {
+            // Loads still in flight are stopped, so no callback adds a clone after the cache is
+            // cleared.
+            asyncInstantiateGameObject.StopLoad();
+        }
+        _dicLoadStates.Clear();
+
+        List<GameObject> clones = _dicSightClone.Values.ToList();
+        for (int i = clones.Count - 1; i >= 0; i--)
+        {
+            GameObject.Destroy(clones[i]);
+        }
+        _dicSightClone.Clear();
+        _renderers = null;
+        // Unloads assets that are no longer referenced once the clones are destroyed.
+        Resources.UnloadUnusedAssets();
+    }
+
+    /// <summary>
+    /// Returns clones to the pool without destroying them, so showing them again needs no reload.
+    /// </summary>
+    public void Recyle()
+    {
+        foreach (GameObject objValue in _dicSightClone.Values)
+        {
+            objValue.SetActive(false);
+            objValue.transform.SetParent(_clonePool);
+        }
+    }
+
+    public GameObject GetCurExhibitionClone()
+    {
+        SightingContent temp = UtilsTools.FindSightingContent(_waitShowId);
+        // Throws if the current sight has not finished loading; check IsReadyToShow first.
+        return _dicSightClone[temp.PrefabPath];
+    }
+
+    private void SetTexture(Texture tex)
+    {
+        for (int i = 0; i < _renderers.Length; i++)
+        {
+            // Renderer.materials gives per-renderer instances, so the texture change does not
+            // touch the shared material.
+            Material[] mats = _renderers[i].materials;
+            for (int j = 0; j < mats.Length; j++)
+            {
+                mats[j].mainTexture = tex;
+            }
+        }
+    }
+
+    private void Reinitialize(GameObject sight)
+    {
+        // Only Renderers on the root object are taken, not those on child objects.
+        _renderers = sight.transform.GetComponents<Renderer>();
+    }
+}
