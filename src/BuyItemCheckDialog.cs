@@ -1,10 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public delegate void OnBtnClickHandle();
-
-public delegate void OnValueChangeEventHandle();
-
 /// <summary>
 /// Confirmation dialog for one store purchase. If the store goods refresh while it is open, it
 /// drops both callbacks and closes, so the old offer cannot be confirmed.

@@ -83,6 +83,8 @@ public enum AnimalState
     Scare,
     BeInjured,
     Die,
+    MoveToPlayer,
+    ReturnHome,
 }
 
 public enum AnimalType

@@ -6,7 +6,7 @@ using UnityEngine;
  * 
  */
 
-public interface IPoolObj
+public partial interface IPoolObj
 {
     /// <summary>
     /// True once the wrapped GameObject has been destroyed; pools then discard that entry.
@@ -16,17 +16,5 @@ public interface IPoolObj
         get;
     }
 
-    GameObject Obj
-    {
-        get;
-    }
-
-    bool IsUsed
-    {
-        get;
-    }
-
     void SetUsed(bool isUsed);
-
-    void Dispose();
 }

@@ -124,7 +124,7 @@ public interface IPoolManager
 /// Pooled object: IsUsed marks it as taken, and BeforeRecyle runs before it goes back into the
 /// pool.
 /// </summary>
-public interface IPoolObj
+public partial interface IPoolObj
 {
     GameObject Obj { get; }
     bool IsUsed { get; }

@@ -1,17 +1,5 @@
 using UnityEngine;
 
-public enum AnimalPartsType {
-    None,
-    Horn,
-    Head,
-    Eye,
-    Ear,
-    Mouth,
-    Neck,
-    Body,
-    Leg
-}
-
 public class PartsDataHelper {
 
     /// <summary>

@@ -1,4 +1,3 @@
-using Puzzle;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,20 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-#region INTERFACE
-/// <summary>
-/// Contract shared by the per-rifle animation controllers; callers only trigger animations, and the
-/// game effects run from animation events bound in InitSetCom.
-/// </summary>
-public interface IPlayerAnimController
-{
-    void InitSetCom(GunContent content);
-    void PlayAnimFire();
-    void PlayAnimReload();
-    void PlayChangeAimMode();
-}
-#endregion
-
 /// <summary>
 /// Base for the rifle controllers: holds the shared lookups and the fire pipeline steps (shot ray,
 /// hit effects, damage, noise) that subclasses call from their animation events.

@@ -1,5 +1,3 @@
-using Data;
-using Puzzle;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

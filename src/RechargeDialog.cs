@@ -1,5 +1,3 @@
-using Data;
-using Puzzle;
 using UnityEngine;
 using UnityEngine.UI;
 

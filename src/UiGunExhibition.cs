@@ -1,4 +1,3 @@
-using BehaviorDesigner.Runtime.Tasks.Unity.UnityVector3;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using XTable;
 using UnityEngine.UI;
 
 public class UiGunPropertyInfo {
