@@ -52,7 +52,7 @@ namespace UnityEngine
             }
             if (type == typeof(GameObject))
             {
-                return new GameObject(name, true, true);
+                return Engine.MakePrefab(path, name);
             }
             if (type == typeof(Texture))
             {

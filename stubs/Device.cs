@@ -14,14 +14,8 @@ namespace UnityEngine
     /// </summary>
     public static class Device
     {
-        sealed class Held
-        {
-            public GameObject Target;
-            public int Finger;
-        }
-
         const int DragSteps = 5;
-        static readonly Dictionary<string, Held> _held = new Dictionary<string, Held>();
+        static readonly Dictionary<string, (GameObject Target, int Finger)> _held = new Dictionary<string, (GameObject, int)>();
 
         static Vector2 Center => new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
 
@@ -75,7 +69,7 @@ namespace UnityEngine
             SetTouch(finger, TouchPhase.Began, Center, Vector2.zero);
             var e = new PointerEventData { position = Center };
             Send<IPointerDownHandler>(Handler<IPointerDownHandler>(go), h => h.OnPointerDown(e));
-            _held[path] = new Held { Target = go, Finger = finger };
+            _held[path] = (go, finger);
             Engine.Frame();
             return true;
         }
@@ -83,7 +77,7 @@ namespace UnityEngine
         /// <summary>Lifts the finger put down by Press: pointer up, a click when still over an active object, a frame.</summary>
         public static bool Release(string path)
         {
-            if (!_held.TryGetValue(path, out Held held))
+            if (!_held.TryGetValue(path, out var held))
             {
                 Console.WriteLine("error: not pressed: " + path);
                 return false;

@@ -16,6 +16,7 @@ namespace UnityEngine
         const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<Type, MethodInfo[]> _messages = new Dictionary<Type, MethodInfo[]>();
         static readonly Dictionary<string, Action> _scenes = new Dictionary<string, Action>();
+        static readonly Dictionary<string, Action<GameObject>> _prefabs = new Dictionary<string, Action<GameObject>>();
         static readonly List<Object> _destroyQueue = new List<Object>();
         static readonly List<Component> _pendingStart = new List<Component>();
         static readonly List<AsyncOperation> _loads = new List<AsyncOperation>();
@@ -28,7 +29,7 @@ namespace UnityEngine
         public static event Action<string> OnLog;
 
         /// <summary>
-        /// A fresh world: every object is dropped without callbacks; scene builders, time, input,
+        /// A fresh world: every object is dropped without callbacks; scene and prefab builders, time, input,
         /// GUI, loaded resources and the PlayerPrefs cache are cleared. OnLog handlers stay.
         /// </summary>
         public static void Reset()
@@ -43,6 +44,7 @@ namespace UnityEngine
             _loads.Clear();
             _coroutines.Clear();
             _scenes.Clear();
+            _prefabs.Clear();
             Time.Reset();
             Input.Reset();
             GUI.Reset();
@@ -61,6 +63,22 @@ namespace UnityEngine
         public static void RegisterScene(string name, Action build) => _scenes[name] = build;
 
         internal static bool HasScene(string name) => _scenes.ContainsKey(name);
+
+        /// <summary>
+        /// Fills the blank placeholder prefab that Resources.Load gives for this path (missing art the
+        /// host stands in for, e.g. an Animator controller), when it is first loaded.
+        /// </summary>
+        public static void RegisterPrefab(string path, Action<GameObject> build) => _prefabs[path] = build;
+
+        internal static GameObject MakePrefab(string path, string name)
+        {
+            var prefab = new GameObject(name, true, true);
+            if (_prefabs.TryGetValue(path, out Action<GameObject> build))
+            {
+                build(prefab);
+            }
+            return prefab;
+        }
 
         /// <summary>A blank placeholder root object (stands for a scene object whose content is missing).</summary>
         public static GameObject Blank(string name) => new GameObject(name, true, false);
@@ -268,7 +286,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Fills a component added to a blank placeholder: serialized Component fields with that
-        /// component of the same object, Transform/GameObject fields with a blank child named after the field.
+        /// component of the same object, Transform/GameObject fields with a blank child named after
+        /// the field, null arrays and lists with empty ones.
         /// </summary>
         internal static void FillPlaceholder(Component c)
         {
@@ -278,12 +297,17 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(Declared))
                 {
                     Type ft = f.FieldType;
-                    if (!Object.IsSerialized(f) || !typeof(Object).IsAssignableFrom(ft) || (Object)f.GetValue(c) != null)
+                    bool list = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
+                    if (!Object.IsSerialized(f) || !(ft.IsArray || list || typeof(Object).IsAssignableFrom(ft)) || f.GetValue(c) is object v && !(v is Object o && o == null))
                     {
                         continue;
                     }
                     object value = null;
-                    if (ft == typeof(GameObject))
+                    if (ft.IsArray || list)
+                    {
+                        value = ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft);
+                    }
+                    else if (ft == typeof(GameObject))
                     {
                         value = c.transform.Find(f.Name).gameObject;
                     }
@@ -291,7 +315,7 @@ namespace UnityEngine
                     {
                         value = c.transform.Find(f.Name);
                     }
-                    else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
+                    else if (typeof(Component).IsAssignableFrom(ft))
                     {
                         value = c._gameObject.GetComponent(ft);
                     }

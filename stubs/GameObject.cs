@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine (headless): GameObject with components, active state, tag and layer.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -94,12 +96,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type needed in new[] { r.m_Type0, r.m_Type1 })
+                if (FindComponent(r.m_Type0) == null)
                 {
-                    if (needed != null && FindComponent(needed) == null)
-                    {
-                        AddComponent(needed);
-                    }
+                    AddComponent(r.m_Type0);
                 }
             }
             Component c = Create(componentType, this);
@@ -163,16 +162,55 @@ namespace UnityEngine
             return null;
         }
 
-        static bool CanAdd(Type type) => typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters;
+        /// <summary>
+        /// What a placeholder adds for GetComponent(type): the type, or for an abstract game type the
+        /// concrete subclass whose own name part appears in this or a parent object's name (M24AnimController
+        /// on "Player_M24"); null for a game script with its own static factory (the game's BuildBind
+        /// pattern), which the game adds itself.
+        /// </summary>
+        Type Addable(Type type)
+        {
+            bool game = type.Assembly != typeof(Object).Assembly;
+            if (!_placeholder || !typeof(Component).IsAssignableFrom(type))
+            {
+                return null;
+            }
+            if (type.IsAbstract && game)
+            {
+                type = type.Assembly.GetTypes().FirstOrDefault(s => !s.IsAbstract && type.IsAssignableFrom(s)
+                    && Named(s.Name.Substring(0, s.Name.Length - CommonSuffix(s.Name, type.Name)))) ?? type;
+            }
+            bool factory = game && type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly).Any(m => m.ReturnType == type && !m.IsSpecialName);
+            return !type.IsAbstract && !type.ContainsGenericParameters && !factory ? type : null;
+        }
+
+        static int CommonSuffix(string a, string b)
+        {
+            int n = 0;
+            while (n < a.Length && n < b.Length && a[a.Length - 1 - n] == b[b.Length - 1 - n])
+            {
+                n++;
+            }
+            return n;
+        }
+
+        bool Named(string part)
+        {
+            for (Transform t = _transform; part.Length > 0 && t != null; t = t._parent)
+            {
+                if (t._gameObject.name.IndexOf(part, StringComparison.OrdinalIgnoreCase) >= 0)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
 
         public Component GetComponent(Type type)
         {
             Component c = FindComponent(type);
-            if (c == null && _placeholder && CanAdd(type))
-            {
-                c = AddComponent(type);
-            }
-            return c;
+            Type add = c == null ? Addable(type) : null;
+            return add != null ? AddComponent(add) : c;
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
@@ -198,11 +236,8 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive = false)
         {
             Component c = FindInChildren(type, includeInactive);
-            if (c == null && _placeholder && CanAdd(type))
-            {
-                c = AddComponent(type);
-            }
-            return c;
+            Type add = c == null ? Addable(type) : null;
+            return add != null ? AddComponent(add) : c;
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);

@@ -63,7 +63,7 @@ namespace UnityEngine
         public static void LogException(Exception exception)
         {
             IEnumerable<string> stack = (exception.StackTrace ?? "").Split('\n').Select(l => l.TrimEnd())
-                .Where(l => !l.Contains(" System.Reflection.") && !l.Contains(" System.RuntimeMethodHandle.")).Take(4);
+                .Where(l => !l.Contains(" System.Reflection.") && !l.Contains(" InvokeStub_")).Take(4);
             LogError(exception.GetType().Name + ": " + exception.Message + "\n" + string.Join("\n", stack));
         }
     }
