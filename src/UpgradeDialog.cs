@@ -152,7 +152,7 @@ public class UpgradeDialog : BaseDialog<UpgradeDialog>
         string name; 
         UtilsTools.FormatEquipNameStr(gunNameStr, out name, out suffix);
         _txtName.text = name;
-        _txtSuffix.text = name; 
+        _txtSuffix.text = suffix; 
 
         for(int i = 0; i < _listUpgradeStars.Count; i++)
         {

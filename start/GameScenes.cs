@@ -18,6 +18,7 @@ public static class GameScenes
         Engine.RegisterScene(SceneNames.Loading, () => CreateRoot<LoadingScene>(SceneNames.Loading));
         Engine.RegisterScene(SceneNames.MainMenu, BuildMainMenu);
         Engine.RegisterScene(SceneNames.MapForest, () => CreateRoot<StartIn>(SceneNames.MapForest));
+        GameControllers.Register();
     }
 
     /// <summary>

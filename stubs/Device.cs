@@ -191,13 +191,21 @@ namespace UnityEngine
                 sb.Append(s.interactable ? " [interactable]" : " [disabled]");
             }
             sb.AppendLine();
+            var seen = new Dictionary<string, int>();
             foreach (Transform child in go._transform._children.ToArray())
             {
-                Print(child._gameObject, path + "/" + child._gameObject.name, sb);
+                // The second and later active siblings of one name print as Name[2], Name[3] (as Find takes them).
+                string name = child._gameObject.name;
+                int n = child._gameObject._activeSelf ? (seen.TryGetValue(name, out int k) ? k + 1 : 1) : 0;
+                if (n > 0)
+                {
+                    seen[name] = n;
+                }
+                Print(child._gameObject, path + "/" + name + (n > 1 ? "[" + n + "]" : ""), sb);
             }
         }
 
-        /// <summary>The active object at the path from its scene root, or null.</summary>
+        /// <summary>The active object at the path from its scene root, or null; Name[n] is the n-th active sibling of that name.</summary>
         public static GameObject Find(string path)
         {
             string[] parts = path.Split('/');
@@ -218,10 +226,20 @@ namespace UnityEngine
             {
                 return t;
             }
+            string name = parts[i];
+            int want = 0, n = 0, open = name.LastIndexOf('[');
+            if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out want))
+            {
+                name = name.Substring(0, open);
+            }
             foreach (Transform child in t._children)
             {
-                Transform found = child._gameObject._activeSelf && child._gameObject.name == parts[i] ? Walk(child, parts, i + 1) : null;
-                if (found != null)
+                if (!child._gameObject._activeSelf || child._gameObject.name != name || (++n != want && want > 0))
+                {
+                    continue;
+                }
+                Transform found = Walk(child, parts, i + 1);
+                if (found != null || want > 0)
                 {
                     return found;
                 }

@@ -33,6 +33,7 @@ public abstract class GameTest : IDisposable
         Engine.OnLog -= Log.Add;
         Engine.Reset();
         ClearSingletons();
+        SaveDataManager.PATH_DATA = Application.persistentDataPath + "/SAVE.dat";
         Engine.OnLog += Log.Add;
     }
 
