@@ -56,6 +56,9 @@ public class UIManager : BaseSinglton<UIManager>
         GameObject cameraGo = new GameObject("UICamera");
         cameraGo.transform.SetParent(_uiRoot, false);
         _uiCamera = cameraGo.AddComponent<Camera>();
+        // The panels are laid out in pixels about the root, as a camera canvas: one unit a pixel.
+        _uiCamera.orthographic = true;
+        _uiCamera.orthographicSize = Screen.height / 2f;
 
         _comPool = new GameObject("ComPool").transform;
         _comPool.SetParent(_uiRoot, false);

@@ -17,11 +17,28 @@ public class FrameworkTests : GameTest
             Calls.Add(hook + (PanelGo.activeSelf ? "+" : "-"));
         }
 
-        public override void Init() { Add("Init"); }
-        public override void CanvasShowLogic() { Add("CanvasShowLogic"); base.CanvasShowLogic(); }
-        public override void AfterShow() { Add("AfterShow"); }
-        public override void CanvasHideLogic() { Add("CanvasHideLogic"); base.CanvasHideLogic(); }
-        public override void AfterHide() { Add("AfterHide"); }
+        public override void Init()
+        {
+            Add("Init");
+        }
+        public override void CanvasShowLogic()
+        {
+            Add("CanvasShowLogic");
+            base.CanvasShowLogic();
+        }
+        public override void AfterShow()
+        {
+            Add("AfterShow");
+        }
+        public override void CanvasHideLogic()
+        {
+            Add("CanvasHideLogic");
+            base.CanvasHideLogic();
+        }
+        public override void AfterHide()
+        {
+            Add("AfterHide");
+        }
     }
 
     [Fact]

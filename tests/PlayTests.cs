@@ -1,26 +1,162 @@
-using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// Playing a level: fire, ammo, reload, scope and zoom, look, move and the pause menu.
+/// </summary>
 public class PlayTests : GameTest
 {
-    [Fact]
-    public void Probe()
+    private const string SHOOT = "UIRoot/GameDialog/ControlGun/BtnShoot";
+    private const string RELOAD = "UIRoot/GameDialog/ControlGun/BtnReload";
+    private const string SIGHTING = "UIRoot/GameDialog/ControlGun/BtnSighting";
+    private const string VIEW = "UIRoot/GameDialog/ShootViewControl";
+    private const string AMMO = "UIRoot/GameDialog/BulletInfo/TxtCurBullet \"";
+    private const string ZOOM = "UIRoot/GameDialog/UISighting/Adjust/ImgAdjust/Value \"";
+
+    private static Transform Player
+    {
+        get { return PlayerData.Instance.CurCharacterData.transform; }
+    }
+
+    private void EnterTestLevel(int gunId)
     {
         StartGame(6f);
+        TestLevel.Register(gunId);
+        TestLevel.Enter();
+    }
+
+    [Fact]
+    public void PlayingALevelEnteredFromTheMenu()
+    {
+        StartGame(6f);
+        Type("tap UIRoot/MainMenuDialog/BtnPlay", "wait 2",
+            "tap UIRoot/SelectLevelDialog/LevelInfo/ButtonList/BtnStart", "wait 8");
+        Assert.Contains(AMMO + "5\"", Screen());
+
+        Type("tap " + SHOOT, "wait 0.5", "drag " + VIEW + " 300 0",
+            "press UIRoot/GameDialog/ControlMove/BtnMoveR", "wait 1", "release UIRoot/GameDialog/ControlMove/BtnMoveR");
+        Assert.Contains(AMMO + "4\"", Screen());
+        Assert.True(UtilsTools.GetAngleTo180(Player.eulerAngles.y) > 10f);
+        float x = Player.position.x;
+
+        Type("tap " + SIGHTING, "wait 0.5");
+        Assert.Equal(GunViewType.Sighting, PlayerData.Instance.CurGunViewType);
+        Type("press UIRoot/GameDialog/ControlMove/BtnMoveR", "wait 1", "release UIRoot/GameDialog/ControlMove/BtnMoveR");
+        Assert.Equal(x, Player.position.x);
+
+        Type("tap UIRoot/GameDialog/BtnPause", "wait 0.5");
+        Assert.Contains("UIRoot/PauseDialog/BottomMenu/BtnRestart [interactable]", Screen());
+        Assert.Equal(0f, Time.timeScale);
+        Type("tap UIRoot/PauseDialog/BottomMenu/BtnNext", "wait 0.5");
+        Assert.DoesNotContain("UIRoot/PauseDialog", Screen());
+        Assert.Equal(1f, Time.timeScale);
+
+        Type("tap UIRoot/GameDialog/BtnPause", "wait 0.5", "tap UIRoot/PauseDialog/BottomMenu/BtnRestart", "wait 0.5",
+            "tap UIRoot/MakeSureDialog/Window/BtnOk", "wait 8");
+        Assert.Contains(AMMO + "5\"", Screen());
+        Assert.Equal(3, SaveDataManager.Instance.Energy);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void AShotUsesARoundAndAnEmptyMagazineReloadsInsteadOfFiring()
+    {
+        EnterTestLevel(100101);
+        Type("tap " + SHOOT, "wait 0.5");
+        Assert.Contains(AMMO + "4\"", Screen());
+        Assert.Single(Regex.Matches(Screen(), @"/BulletForShellOut\(Clone\)\r?\n"));
+
+        for (int i = 0; i < 4; i++)
+        {
+            Type("tap " + SHOOT, "wait 0.5");
+        }
+        Assert.Contains(AMMO + "0\"", Screen());
+        int shots = Log.FindAll(line => line == "未命中").Count;
+
+        Type("tap " + SHOOT, "wait 0.5");
+        Assert.Contains(AMMO + "5\"", Screen());
+        Assert.Equal(shots, Log.FindAll(line => line == "未命中").Count);
+    }
+
+    [Fact]
+    public void ABoltActionGunRefusesASecondShotUntilTheBoltIsBack()
+    {
+        EnterTestLevel(100301);
+        Device.Tap(SHOOT);
+        Device.Tap(SHOOT);
+        Assert.Contains(AMMO + "4\"", Screen());
+        Type("wait 0.2", "tap " + SHOOT);
+        Assert.Contains(AMMO + "3\"", Screen());
+
+        NewWorld();
+        EnterTestLevel(100401);
+        Device.Tap(SHOOT);
+        Device.Tap(SHOOT);
+        Assert.Contains(AMMO + "8\"", Screen());
+    }
+
+    [Fact]
+    public void ReloadWithAFullMagazineIsRefused()
+    {
+        EnterTestLevel(100201);
+        int locks = 0;
+        PlayerData.Instance.GunInfo.OnLockShootInputChangeEvent += () => locks++;
+        Type("tap " + RELOAD, "wait 0.5");
+        Assert.Equal(0, locks);
+
+        Type("tap " + SHOOT, "tap " + SHOOT, "wait 0.5");
+        Assert.Contains(AMMO + "3\"", Screen());
+        Type("tap " + RELOAD, "wait 0.5");
+        Assert.Contains(AMMO + "5\"", Screen());
+    }
+
+    [Fact]
+    public void ZoomStaysWithinTheSightsLimits()
+    {
+        EnterTestLevel(100101);
+        Type("press " + VIEW, "drag " + VIEW + " 500 0", "release " + VIEW);
+        Assert.Contains(ZOOM + "4.00倍\"", Screen());
+
+        Type("tap " + SIGHTING, "wait 0.5", "press " + VIEW, "drag " + VIEW + " 5000 0", "release " + VIEW, "wait 2");
+        Assert.Contains(ZOOM + "16.00倍\"", Screen());
+        Assert.Equal(60f / 16f, CameraManageer.Instance.CameraShoot.Camera.fieldOfView, 1);
+
+        BaseDialog<GameDialog>.Instance.Sighting.Zooming(-5f);
+        Type("wait 2");
+        Assert.Contains(ZOOM + "4.00倍\"", Screen());
+        Assert.Equal(60f / 4f, CameraManageer.Instance.CameraShoot.Camera.fieldOfView, 1);
+    }
+
+    [Fact]
+    public void PitchStaysWithinItsLimits()
+    {
+        EnterTestLevel(100301);
+        Type("drag " + VIEW + " 0 3000", "wait 1");
+        Assert.Equal(-50f, UtilsTools.GetAngleTo180(Player.eulerAngles.x), 1);
+        Type("drag " + VIEW + " 0 -6000", "wait 1");
+        Assert.Equal(45f, UtilsTools.GetAngleTo180(Player.eulerAngles.x), 1);
+        Type("drag " + VIEW + " 3000 0", "wait 1");
+        Assert.Equal(70f, UtilsTools.GetAngleTo180(Player.eulerAngles.y), 1);
+    }
+
+    [Fact]
+    public void RestartWithTooLittleEnergyIsRefusedAndGiveUpReturnsToTheMenu()
+    {
+        StartGame(6f);
+        SaveDataManager.Instance.SetEnergy(1);
         TestLevel.Register(100301);
         TestLevel.Enter();
-        var sb = new System.Text.StringBuilder();
-        Animator anim = PlayerData.Instance.CurCharacterData.GetComponent<Animator>();
-        FieldInfo st = typeof(Animator).GetField("_state", BindingFlags.NonPublic | BindingFlags.Instance);
-        Device.Press("UIRoot/GameDialog/ControlGun/BtnShoot");
-        Device.Release("UIRoot/GameDialog/ControlGun/BtnShoot");
-        for (int i = 0; i < 20; i++)
-        {
-            sb.AppendLine(((AnimatorState)st.GetValue(anim))?.name + " lock=" + PlayerData.Instance.GunInfo.LockShootInput + " count=" + PlayerData.Instance.BulletInfo.CurCount + " fire=" + anim.GetFloat("Trigger_Fire"));
-            if (i == 8) { Device.Press("UIRoot/GameDialog/ControlGun/BtnShoot"); Device.Release("UIRoot/GameDialog/ControlGun/BtnShoot"); }
-            Engine.Frame();
-        }
-        System.IO.File.WriteAllText("/tmp/h13/probe.txt", string.Join("\n", Log) + "\n-----\n" + sb);
+        Type("tap UIRoot/GameDialog/BtnPause", "wait 0.5");
+        Assert.Contains("UIRoot/PauseDialog/BottomMenu/BtnRestart [disabled]", Screen());
+        Type("tap UIRoot/PauseDialog/BottomMenu/BtnRestart", "wait 0.5");
+        Assert.DoesNotContain("UIRoot/MakeSureDialog", Screen());
+
+        Type("tap UIRoot/PauseDialog/BottomMenu/BtnExit", "wait 0.5", "tap UIRoot/MakeSureDialog/Window/BtnOk", "wait 8");
+        Assert.Contains("UIRoot/MainMenuDialog/BtnPlay", Screen());
+        Assert.DoesNotContain("UIRoot/GameDialog", Screen());
+        Assert.Equal(0, SaveDataManager.Instance.Energy);
+        Assert.Equal(0, SaveDataManager.Instance.Money);
+        Assert.Equal(1f, Time.timeScale);
     }
 }

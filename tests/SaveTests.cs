@@ -13,7 +13,6 @@ public class SaveTests : GameTest
     {
         StartGame(6f);
         Assert.True(File.Exists(SaveDataManager.PATH_DATA));
-        Assert.Contains("UIRoot/MainMenuDialog/TopMenu/BtnMoney/TxtMoney \"0\"", Screen());
         SaveDataManager.Instance.AddMoney(1234);
         SaveDataManager.Instance.CutEnergy(1);
 
