@@ -20,6 +20,13 @@ public class HuntTests : GameTest
         });
         TestLevel.Enter();
         HuntLevel.Aim(deer, Tags.Head, 8f);
+        float mx = 0, my = 0;
+        for (int i = 0; i < 300; i++)
+        {
+            Vector3 sp = GameDialog.Instance.FrontSight.ShootScreenPos;
+            mx = Mathf.Max(mx, Mathf.Abs(sp.x - 960)); my = Mathf.Max(my, Mathf.Abs(sp.y - 540));
+        }
+        Log.Add("spread px " + mx + "," + my + " range " + GameDialog.Instance.FrontSight.CurSightRange + " centre " + GameDialog.Instance.FrontSight.ShootCenterScreenPos);
         Type(Fire);
         Engine.RunFor(1f);
         Log.Add("hit " + ShootDamageJudge.Instance.HitTargetInfo.HitSuccess + " hp " + deer.Attribute.CurHp + " state " + deer.AnimalState + " alert " + deer.Attribute.AlertValue);
