@@ -32,9 +32,7 @@ public static class GameScenes
 
     private static T CreateRoot<T>(string sceneName) where T : Component
     {
-        GameObject root = Object.Instantiate(Resources.Load<GameObject>("Scenes/" + sceneName));
-        root.name = sceneName;
-        return root.AddComponent<T>();
+        return Engine.Blank(sceneName).AddComponent<T>();
     }
 
     /// <summary>

@@ -19,7 +19,7 @@ public class HuntTests : GameTest
             level.LevelDecision.WinConditionList.Add(win);
         });
         TestLevel.Enter();
-        HuntLevel.Aim(deer, Tags.Head, 8f);
+        HuntLevel.Aim(deer, Tags.Leg, 5f);
         float mx = 0, my = 0;
         for (int i = 0; i < 300; i++)
         {
@@ -28,7 +28,7 @@ public class HuntTests : GameTest
         }
         Log.Add("spread px " + mx + "," + my + " range " + GameDialog.Instance.FrontSight.CurSightRange + " centre " + GameDialog.Instance.FrontSight.ShootCenterScreenPos);
         Type(Fire);
-        Engine.RunFor(1f);
+        Log.Add(Screen());Engine.RunFor(1f);
         Log.Add("hit " + ShootDamageJudge.Instance.HitTargetInfo.HitSuccess + " hp " + deer.Attribute.CurHp + " state " + deer.AnimalState + " alert " + deer.Attribute.AlertValue);
         Engine.RunFor(5f);
         Log.Add(Screen());
