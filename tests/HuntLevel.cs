@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Reflection;
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Runtime.Tasks;
@@ -6,20 +5,39 @@ using UnityEngine;
 using UnityEngine.AI;
 
 /// <summary>
-/// Animals for a level built in code (TestLevel): a deer with the components its prefab holds, part
-/// colliders tagged for PartsDataHelper on a layer the shot ray casts against, its Animator
-/// controller, and a behaviour tree given the game's tasks.
+/// Animals and terrain for a level built in code (TestLevel): a deer with the components its prefab
+/// holds, part colliders tagged for PartsDataHelper, its Animator controller and a behaviour tree
+/// given the game's tasks.
 /// </summary>
 public static class HuntLevel
 {
     /// <summary>
-    /// A layer in ShootDamageJudge's ray mask (3328: layers 8, 10, 11).
+    /// Layers in ShootDamageJudge's ray mask (8, 10, 11); UiShootTarget names animals on 11.
     /// </summary>
-    public const int ShotLayer = 8;
+    public const int AnimalLayer = 11;
+    public const int TerrainLayer = 8;
 
     /// <summary>
-    /// A deer of attribute 101 standing at position facing -z (towards the spawn), parts as a
-    /// designer lays them out; its tree runs tasks in order.
+    /// The kill camera's prefab, blank otherwise, holds its Camera on a child: CameraWin flies the
+    /// root to the target and drifts the child. Register before the game starts.
+    /// </summary>
+    public static void RegisterKillCamera()
+    {
+        Engine.RegisterPrefab("Camera/CameraWin", go => new GameObject("Camera").AddComponent<Camera>().transform.SetParent(go.transform, false));
+    }
+
+    /// <summary>
+    /// Enters the level as TestLevel does. The player prefab is blank, so it is given the "Player"
+    /// tag its art carries (Deer and ConditionForAnimalBeHit read it).
+    /// </summary>
+    public static void Enter()
+    {
+        TestLevel.Enter();
+        PlayerData.Instance.CurCharacterData.gameObject.tag = Tags.Player;
+    }
+
+    /// <summary>
+    /// A deer of attribute 101 at position facing the spawn (-z); its tree runs tasks in order.
     /// </summary>
     public static AnimalAi Deer(LevelInitializer level, string name, Vector3 position, params Task[] tasks)
     {
@@ -37,12 +55,12 @@ public static class HuntLevel
         ai.IsLevelTarget = true;
         ai.InitInEditor();
 
-        Part(go, Tags.Body, new Vector3(0f, 1f, 0f), new Vector3(0.6f, 0.6f, 1.4f));
-        Part(go, Tags.Leg, new Vector3(0f, 0.35f, 0.5f), new Vector3(0.6f, 0.7f, 0.2f));
-        Part(go, Tags.Neck, new Vector3(0f, 1.4f, 0.7f), new Vector3(0.25f, 0.4f, 0.25f));
-        Part(go, Tags.Head, new Vector3(0f, 1.75f, 0.85f), new Vector3(0.3f, 0.3f, 0.4f));
-        Part(go, Tags.Horn, new Vector3(0f, 2.15f, 0.8f), new Vector3(0.5f, 0.5f, 0.1f));
-        // The designer's editor button reads the tagged colliders into the attribute's parts.
+        Part(go.transform, Tags.Body, new Vector3(0f, 1f, 0f), new Vector3(0.6f, 0.6f, 1.4f));
+        Part(go.transform, Tags.Leg, new Vector3(0f, 0.35f, 0.5f), new Vector3(0.6f, 0.7f, 0.2f));
+        Part(go.transform, Tags.Neck, new Vector3(0f, 1.4f, 0.7f), new Vector3(0.25f, 0.4f, 0.25f));
+        Part(go.transform, Tags.Head, new Vector3(0f, 1.75f, 0.85f), new Vector3(0.3f, 0.3f, 0.4f));
+        Part(go.transform, Tags.Horn, new Vector3(0f, 2.15f, 0.8f), new Vector3(0.5f, 0.5f, 0.1f));
+        // The designer's editor button that reads the tagged colliders into the attribute's parts.
         typeof(AnimalAttribute).GetMethod("InitPartsData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ai.Attribute, null);
 
         go.transform.SetParent(level.LevelAssetData.transform, true);
@@ -51,29 +69,54 @@ public static class HuntLevel
     }
 
     /// <summary>
-    /// Moves the animal so that the centre of its part tagged tag lies on the shoot camera's
-    /// centre ray, distance metres ahead.
+    /// A terrain block (tag Mountain, Wood or Rock) in the level.
+    /// </summary>
+    public static GameObject Terrain(LevelInitializer level, string tag, Vector3 position, Vector3 size)
+    {
+        GameObject go = new GameObject(tag);
+        go.tag = tag;
+        go.layer = TerrainLayer;
+        go.transform.SetParent(level.transform, false);
+        go.transform.position = position;
+        go.AddComponent<BoxCollider>().size = size;
+        return go;
+    }
+
+    /// <summary>
+    /// Moves the animal so that the centre of its part tagged tag lies on the shoot camera's centre
+    /// ray (the sight's centre), distance metres ahead.
     /// </summary>
     public static void Aim(AnimalAi ai, string tag, float distance)
     {
         Transform cam = CameraManageer.Instance.CameraShoot.Camera.transform;
-        Transform part = ai.transform.Find(tag);
-        ai.transform.position += cam.position + cam.rotation * Vector3.forward * distance - part.position;
+        ai.transform.position += cam.position + cam.rotation * Vector3.forward * distance - ai.transform.Find(tag).position;
     }
 
-    private static void Part(GameObject deer, string tag, Vector3 localPosition, Vector3 size)
+    /// <summary>
+    /// Adds a condition on the deer to the win or loss list.
+    /// </summary>
+    public static T Condition<T>(LevelInitializer level, bool win, LogicType logic = LogicType.And) where T : LevelDecisionCondition
+    {
+        T condition = level.LevelDecision.gameObject.AddComponent<T>();
+        condition.LogicType = logic;
+        condition.IsProcess = win;
+        (win ? level.LevelDecision.WinConditionList : level.LevelDecision.LossConditionList).Add(condition);
+        return condition;
+    }
+
+    private static void Part(Transform deer, string tag, Vector3 localPosition, Vector3 size)
     {
         GameObject part = new GameObject(tag);
         part.tag = tag;
-        part.layer = ShotLayer;
-        part.transform.SetParent(deer.transform, false);
+        part.layer = AnimalLayer;
+        part.transform.SetParent(deer, false);
         part.transform.localPosition = localPosition;
         part.AddComponent<BoxCollider>().size = size;
     }
 
     /// <summary>
-    /// The deer's Animator controller as DeerAnimController drives it: MoveState and the one-shot
-    /// triggers, with clips under AnimalClipName's names.
+    /// The deer's Animator controller as DeerAnimController drives it: the one-shot triggers from
+    /// Idle and back, Die from any state, clips under AnimalClipName's names.
     /// </summary>
     private static RuntimeAnimatorController DeerController()
     {
@@ -84,8 +127,8 @@ public static class HuntLevel
         OneShot(c, idle, AnimalClipName.Alert, "T_Alert", 1f);
         OneShot(c, idle, AnimalClipName.Graze, "T_Eat", 2f);
         OneShot(c, idle, AnimalClipName.Attack, "T_Atk", 1f);
-        c.AddAnyStateTransition(c.AddState(AnimalClipName.Die, new AnimationClip { name = AnimalClipName.Die, length = 1f }))
-            .AddCondition(AnimatorConditionMode.If, 0f, "T_Die");
+        AnimatorState die = c.AddState(AnimalClipName.Die, new AnimationClip { name = AnimalClipName.Die, length = 1f });
+        c.AddAnyStateTransition(die).AddCondition(AnimatorConditionMode.If, 0f, "T_Die");
         return c;
     }
 
@@ -98,7 +141,7 @@ public static class HuntLevel
 }
 
 /// <summary>
-/// A designer's tree branch condition: runs until the animal is in State.
+/// A designer's tree branch: runs until the animal is in State, then lets the next task run.
 /// </summary>
 public class UntilAnimalState : Action
 {

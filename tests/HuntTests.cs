@@ -1,37 +1,226 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// Hitting animals in a level built in code and played through StartIn.TestMode: damage by body
+/// part, the deer's reactions, win and loss, and the settle's rewards.
+/// </summary>
 public class HuntTests : GameTest
 {
     private const string Fire = "tap UIRoot/GameDialog/ControlGun/BtnShoot";
+    private const string Settle = "UIRoot/SettleDialog/Content/";
+    private const string Fail = "UIRoot/FailDiaog/Content/";
+    private const int M24 = 100301;
 
-    [Fact]
-    public void Probe()
+    private void StartHunt()
     {
+        HuntLevel.RegisterKillCamera();
         StartGame(6f);
+    }
+
+    /// <summary>
+    /// Starts the game and enters level 1001 with one deer whose tree runs Die once it is dead; win
+    /// is its death, and loss, when asked, its scare.
+    /// </summary>
+    private AnimalAi EnterWithDeer(bool lossOnScare = false)
+    {
+        StartHunt();
         AnimalAi deer = null;
-        TestLevel.Register(100301, 1001, level =>
+        TestLevel.Register(M24, 1001, level =>
         {
             deer = HuntLevel.Deer(level, "Deer", new Vector3(0f, 0f, 8f), new UntilAnimalState { State = AnimalState.Die }, new Die());
-            ConditionForAnimalDie win = level.LevelDecision.gameObject.AddComponent<ConditionForAnimalDie>();
-            win.Target = deer.transform;
-            win.IsProcess = true;
-            level.LevelDecision.WinConditionList.Add(win);
+            HuntLevel.Condition<ConditionForAnimalDie>(level, true).Target = deer.transform;
+            if (lossOnScare)
+            {
+                HuntLevel.Condition<ConditionForAnimalScare>(level, false).Target = deer.transform;
+            }
         });
-        TestLevel.Enter();
-        HuntLevel.Aim(deer, Tags.Leg, 5f);
-        float mx = 0, my = 0;
-        for (int i = 0; i < 300; i++)
-        {
-            Vector3 sp = GameDialog.Instance.FrontSight.ShootScreenPos;
-            mx = Mathf.Max(mx, Mathf.Abs(sp.x - 960)); my = Mathf.Max(my, Mathf.Abs(sp.y - 540));
-        }
-        Log.Add("spread px " + mx + "," + my + " range " + GameDialog.Instance.FrontSight.CurSightRange + " centre " + GameDialog.Instance.FrontSight.ShootCenterScreenPos);
+        HuntLevel.Enter();
+        return deer;
+    }
+
+    /// <summary>
+    /// Aims at the part and fires through the HUD's fire button, then lets the shot play out.
+    /// </summary>
+    private void Shoot(AnimalAi deer, string part, float distance)
+    {
+        HuntLevel.Aim(deer, part, distance);
         Type(Fire);
-        Log.Add(Screen());Engine.RunFor(1f);
-        Log.Add("hit " + ShootDamageJudge.Instance.HitTargetInfo.HitSuccess + " hp " + deer.Attribute.CurHp + " state " + deer.AnimalState + " alert " + deer.Attribute.AlertValue);
-        Engine.RunFor(5f);
-        Log.Add(Screen());
-        System.IO.File.WriteAllText("/tmp/h14/probe.txt", string.Join("\n", Log));
+        Engine.RunFor(0.1f);
+    }
+
+    [Fact]
+    public void AHeadShotKillsTheDeerWinsTheLevelAndTheSettleRewards()
+    {
+        AnimalAi deer = EnterWithDeer();
+        SaveDataManager.Instance.AddExp(50f);
+        SaveDataManager.Instance.AddActiveness(70);
+        HuntLevel.Aim(deer, Tags.Head, 5f);
+        Engine.Frame();
+        string screen = Screen();
+        Assert.Contains("UIRoot/GameDialog/HitInfo/TxtInfo \"鹿（目标）\"", screen);
+        Assert.Contains("TxtProcess \"进度 0/1\"", screen);
+
+        Type(Fire, "wait 3");
+        Assert.Equal(AnimalState.Die, deer.AnimalState);
+        Assert.True(deer.Attribute.HpEmpty);
+        Assert.True(deer.AnimController.IsPlaying(AnimalClipName.Die));
+        CameraWin cameraWin = CameraManageer.Instance.CameraWin;
+        Assert.True(cameraWin.gameObject.activeSelf);
+        Assert.True(Vector3.Distance(cameraWin.transform.position, deer.transform.position) < CameraWin.CHECK_DIS);
+
+        screen = Screen();
+        Assert.DoesNotContain("UIRoot/GameDialog", screen);
+        Assert.Contains(Settle + "TxtTitle \"狩猎成功\"", screen);
+        Assert.Contains(Settle + "TxtMoney/TxtNumber \"300\"", screen);
+        Assert.Contains(Settle + "TxtExp/TxtNumber \"60\"", screen);
+        Assert.Equal(300, SaveDataManager.Instance.Money);
+        Assert.Equal(2, SaveDataManager.Instance.PlayerLv);
+        Assert.Equal(10f, SaveDataManager.Instance.Exp);
+        Assert.Equal(10, SaveDataManager.Instance.Activeness);
+        Assert.Equal(1, SaveDataManager.Instance.FindItemData(3001001).Count);
+        Assert.True(SaveDataManager.Instance.FindLevelData(1001).Finished);
+        Assert.True(SaveDataManager.Instance.FindLevelData(1002).Unlock);
+        Assert.False(SaveDataManager.Instance.FindLevelData(1003).Unlock);
+
+        Type("wait 2", "tap " + Settle + "ButtonList/BtnNext", "wait 6");
+        screen = Screen();
+        Assert.Contains("UIRoot/MainMenuDialog/TopMenu/BtnMoney/TxtMoney \"300\"", screen);
+        Assert.DoesNotContain("Map_Forest", screen);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void AHornShotOnlyScaresTheDeer()
+    {
+        AnimalAi deer = EnterWithDeer();
+        List<AnimalAiEventType> events = new List<AnimalAiEventType>();
+        deer.RegisterSubscribeRecevieEvent(events.Add);
+
+        Shoot(deer, Tags.Horn, 5f);
+        Assert.Contains("UIRoot/HitInfoDialog/HitInfoItem \"鹿角 -0\"", Screen());
+        Assert.Equal(100f, deer.Attribute.CurHp);
+        Assert.Equal(AnimalState.Scare, deer.AnimalState);
+        Assert.DoesNotContain(AnimalAiEventType.StartBeHit, events);
+        Assert.False(deer.AnimController.IsPlaying(AnimalClipName.BeHit));
+        // Wary from the gun's noise, not the full alert of a hit.
+        Assert.InRange(deer.Attribute.AlertValue, AnimalAttribute.ALERT_TO_VIGILANCE_VALUE, AnimalAttribute.ALERT_FULL_VALUE - 1f);
+        Assert.DoesNotContain("UIRoot/SettleDialog", Screen());
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void TerrainTakesTheShotWithoutDamage()
+    {
+        GameObject block = null;
+        StartHunt();
+        AnimalAi deer = null;
+        TestLevel.Register(M24, 1001, level =>
+        {
+            deer = HuntLevel.Deer(level, "Deer", new Vector3(0f, 0f, 12f));
+            block = HuntLevel.Terrain(level, Tags.Mountain, new Vector3(0f, 0f, 4f), new Vector3(3f, 3f, 0.5f));
+        });
+        HuntLevel.Enter();
+
+        foreach (string tag in new[] { Tags.Mountain, Tags.Wood, Tags.Rock })
+        {
+            block.tag = tag;
+            Shoot(deer, Tags.Body, 12f);
+            Assert.True(ShootDamageJudge.Instance.HitTargetInfo.HitSuccess);
+            Assert.Equal(tag, ShootDamageJudge.Instance.HitTargetInfo.HitTag);
+            Engine.RunFor(2f);
+        }
+        Assert.Equal(100f, deer.Attribute.CurHp);
+        Assert.Equal(AnimalState.General, deer.AnimalState);
+        Assert.DoesNotContain("UIRoot/HitInfoDialog", Screen());
+        Assert.Null(PlayerData.Instance.CacheShootTarget);
+
+        block.SetActive(false);
+        Shoot(deer, Tags.Body, 12f);
+        Assert.True(deer.Attribute.CurHp < 100f);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void DamageIsThePartsMultiplierTimesTheGunsPower()
+    {
+        AnimalAi deer = EnterWithDeer();
+        List<AnimalAiEventType> events = new List<AnimalAiEventType>();
+        deer.RegisterSubscribeRecevieEvent(events.Add);
+        float power = PlayerData.Instance.CurGunProperty.Power;
+        Assert.Equal(80f, power);
+
+        Shoot(deer, Tags.Body, 5f);
+        float body = 100f - deer.Attribute.CurHp;
+        Assert.InRange(body, 0.8f * power, power);
+        Assert.Contains("UIRoot/HitInfoDialog/HitInfoItem \"身体 -" + body.ToString("F0") + "\"", Screen());
+        Assert.Equal(AnimalAttribute.ALERT_FULL_VALUE, deer.Attribute.AlertValue);
+        Assert.True(deer.AnimController.IsPlaying(AnimalClipName.BeHit));
+        Assert.Equal(AnimalState.BeInjured, deer.AnimalState);
+        Engine.RunFor(2f);
+        Assert.Equal(new[] { AnimalAiEventType.StartBeHit, AnimalAiEventType.EndBeHit }, events.FindAll(e => e != AnimalAiEventType.Vigilance));
+
+        Shoot(deer, Tags.Leg, 5f);
+        float leg = 100f - body - deer.Attribute.CurHp;
+        Assert.InRange(leg, 0.6f * 0.8f * power, 0.6f * power);
+        Assert.Equal(AnimalState.Die, deer.AnimalState);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void ALossConditionOpensTheFailScreenAndAddsOnlyTheLosingActiveness()
+    {
+        AnimalAi deer = EnterWithDeer(true);
+        Shoot(deer, Tags.Leg, 5f);
+        Assert.Equal(AnimalState.Scare, deer.AnimalState);
+
+        string screen = Screen();
+        Assert.Contains(Fail + "TxtTitle \"狩猎失败\"", screen);
+        Assert.DoesNotContain("UIRoot/SettleDialog", screen);
+        Assert.Equal(10, SaveDataManager.Instance.Activeness);
+        Assert.Equal(0, SaveDataManager.Instance.Money);
+        Assert.Equal(0f, SaveDataManager.Instance.Exp);
+        Assert.False(SaveDataManager.Instance.FindLevelData(1001).Finished);
+        Assert.False(SaveDataManager.Instance.FindLevelData(1002).Unlock);
+
+        Type("wait 2", "tap " + Fail + "ButtonList/BtnNext", "wait 6");
+        Assert.Contains("UIRoot/MainMenuDialog", Screen());
+        AssertNoErrors();
+    }
+
+    [Theory]
+    [InlineData(LogicType.And)]
+    [InlineData(LogicType.Or)]
+    public void TwoDeathConditionsCombineWithAndOr(LogicType logic)
+    {
+        StartHunt();
+        AnimalAi first = null;
+        AnimalAi second = null;
+        TestLevel.Register(M24, 1001, level =>
+        {
+            first = HuntLevel.Deer(level, "DeerA", new Vector3(-4f, 0f, 8f), new UntilAnimalState { State = AnimalState.Die }, new Die());
+            second = HuntLevel.Deer(level, "DeerB", new Vector3(4f, 0f, 8f), new UntilAnimalState { State = AnimalState.Die }, new Die());
+            HuntLevel.Condition<ConditionForAnimalDie>(level, true).Target = first.transform;
+            HuntLevel.Condition<ConditionForAnimalDie>(level, true, logic).Target = second.transform;
+        });
+        HuntLevel.Enter();
+
+        Shoot(first, Tags.Head, 6f);
+        Engine.RunFor(3f);
+        Assert.Equal(AnimalState.Die, first.AnimalState);
+        if (logic == LogicType.Or)
+        {
+            Assert.Contains(Settle + "TxtTitle", Screen());
+            return;
+        }
+        Assert.Contains("TxtProcess \"进度 1/2\"", Screen());
+        Assert.DoesNotContain("UIRoot/SettleDialog", Screen());
+
+        Shoot(second, Tags.Head, 5f);
+        Engine.RunFor(3f);
+        Assert.Equal(AnimalState.Die, second.AnimalState);
+        Assert.Contains(Settle + "TxtTitle", Screen());
+        AssertNoErrors();
     }
 }
