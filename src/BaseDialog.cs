@@ -1,20 +1,16 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// A dialog: a plain object holding its panel, made on first use of Instance from the prefab of
-/// its class name, under UIManager's root (so it survives scene loads), hidden. Show runs
-/// CanvasShowLogic then AfterShow; Hide runs CanvasHideLogic, AfterHide, then RecycleCom. Update
-/// runs only where a subclass adds it to TimerManager.UpdateEvent.
+/// its class name, under UIManager's root (so it survives scene loads), hidden. It shows and hides
+/// as a sub dialog does, and also takes its place among the other dialogs. Update runs only where
+/// a subclass adds it to TimerManager.UpdateEvent.
 /// </summary>
-public class BaseDialog<T> : IBaseDialog where T : BaseDialog<T>, new()
+public class BaseDialog<T> : BaseSubDialog, IBaseDialog where T : BaseDialog<T>, new()
 {
     private static T _instance;
 
-    private GameObject _panelGo;
-    private Transform _panelTran;
     private int _offsetSiblingIndex;
-    protected bool _isVisible;
 
     /// <summary>
     /// Made again when its panel is gone, as after a fresh world.
@@ -23,7 +19,7 @@ public class BaseDialog<T> : IBaseDialog where T : BaseDialog<T>, new()
     {
         get
         {
-            if (_instance == null || _instance._panelGo == null)
+            if (_instance == null || _instance.PanelGo == null)
             {
                 _instance = new T();
                 _instance.Create();
@@ -37,25 +33,9 @@ public class BaseDialog<T> : IBaseDialog where T : BaseDialog<T>, new()
         get { return UIManager.Instance.FindDialogType(typeof(T)); }
     }
 
-    public bool IsVisble
-    {
-        get { return _isVisible; }
-        set { _isVisible = value; }
-    }
-
-    public GameObject PanelGo
-    {
-        get { return _panelGo; }
-    }
-
-    public Transform PanelTran
-    {
-        get { return _panelTran; }
-    }
-
     public int SiblingIndex
     {
-        get { return _panelTran.GetSiblingIndex(); }
+        get { return PanelTran.GetSiblingIndex(); }
     }
 
     public int OffsetSiblingIndex
@@ -63,19 +43,12 @@ public class BaseDialog<T> : IBaseDialog where T : BaseDialog<T>, new()
         get { return _offsetSiblingIndex; }
     }
 
+    /// <summary>
+    /// Init runs once, when the dialog is made.
+    /// </summary>
     private void Create()
     {
-        _panelGo = UIManager.Instance.CreateDialogPanel(this, typeof(T).Name);
-        _panelTran = _panelGo.transform;
-        _isVisible = false;
-        Init();
-    }
-
-    /// <summary>
-    /// Runs once, when the dialog is made.
-    /// </summary>
-    public virtual void Init()
-    {
+        BindSubDialog(UIManager.Instance.CreateDialogPanel(this, typeof(T).Name));
     }
 
     /// <summary>
@@ -83,13 +56,6 @@ public class BaseDialog<T> : IBaseDialog where T : BaseDialog<T>, new()
     /// </summary>
     public virtual void PreLoad()
     {
-    }
-
-    public void Show()
-    {
-        _isVisible = true;
-        CanvasShowLogic();
-        AfterShow();
     }
 
     public void Show(bool isLastIndex)
@@ -103,39 +69,6 @@ public class BaseDialog<T> : IBaseDialog where T : BaseDialog<T>, new()
         Show();
     }
 
-    public void Hide()
-    {
-        _isVisible = false;
-        CanvasHideLogic();
-        AfterHide();
-        RecycleCom();
-    }
-
-    public virtual void CanvasShowLogic()
-    {
-        _panelGo.SetActive(true);
-    }
-
-    public virtual void CanvasHideLogic()
-    {
-        _panelGo.SetActive(false);
-    }
-
-    public virtual void AfterShow()
-    {
-    }
-
-    public virtual void AfterHide()
-    {
-    }
-
-    /// <summary>
-    /// Hands the dialog's pooled components back; runs on every Hide.
-    /// </summary>
-    public virtual void RecycleCom()
-    {
-    }
-
     public virtual void Update()
     {
     }
@@ -145,16 +78,12 @@ public class BaseDialog<T> : IBaseDialog where T : BaseDialog<T>, new()
         _offsetSiblingIndex = index;
         if (isLastIndex)
         {
-            _panelTran.SetAsLastSibling();
+            PanelTran.SetAsLastSibling();
         }
         else
         {
-            _panelTran.SetSiblingIndex(index);
+            PanelTran.SetSiblingIndex(index);
         }
-    }
-
-    protected virtual void OnBtnClick(Button btn)
-    {
     }
 
     protected static void DontDestroyOnLoad(Object target)
