@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,7 +9,7 @@ public class ContentManager
     /// <summary>
     /// Tables live in Resources/Tables, one .txt per table.
     /// </summary>
-    public const string TABLE_FOLDER = "Tables/";
+    const string TABLE_FOLDER = "Tables/";
     static ContentManager _instance = null;
     static readonly object _lock = new object();
 
@@ -85,12 +84,7 @@ public class ContentManager
     /// </summary>
     public static List<List<string>> ReadTable(string tableName)
     {
-        TextAsset textAsset = Resources.Load<TextAsset>(TABLE_FOLDER + tableName);
-        if (textAsset == null)
-        {
-            throw new Exception("找不到配置表:" + TABLE_FOLDER + tableName);
-        }
-        string[] lines = textAsset.text.Split('\n');
+        string[] lines = Resources.Load<TextAsset>(TABLE_FOLDER + tableName).text.Split('\n');
         List<List<string>> rows = new List<List<string>>();
         for (int i = 1; i < lines.Length; i++)
         {

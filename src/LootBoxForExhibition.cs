@@ -70,7 +70,6 @@ public class LootBoxForExhibition : MonoBehaviour
         LootBoxContent content = UtilsTools.FindLootBoxContentContent(itemData.ItemId);
         // materials[0] gives an instanced material, so only this box's texture changes.
         _boxRenderer.materials[0].mainTexture = UtilsTools.LoadTexture(content.TexturePath);
-        _onOpened = null;
         _anim.Stop();
         _anim.Play(ANIM_NAME_SHOW);
     }

@@ -20,13 +20,7 @@ public class MultiImageToggle : Toggle
             _stateOn = transform.Find(STATE_ON_PATH).gameObject;
             _stateOff = transform.Find(STATE_OFF_PATH).gameObject;
         }
-        if (_stateOn.activeSelf != isOn)
-        {
-            _stateOn.SetActive(isOn);
-        }
-        if (_stateOff.activeSelf == isOn)
-        {
-            _stateOff.SetActive(!isOn);
-        }
+        _stateOn.SetActive(isOn);
+        _stateOff.SetActive(!isOn);
     }
 }

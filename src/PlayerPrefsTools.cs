@@ -6,25 +6,25 @@ using UnityEngine;
 /// </summary>
 public static class PlayerPrefsTools
 {
-    const string MusicSwitchKey = "MusicSwitch";
-    const string SoundSwitchKey = "SoundSwitch";
+    const string MUSIC_SWITCH_KEY = "MusicSwitch";
+    const string SOUND_SWITCH_KEY = "SoundSwitch";
 
     public static event Action ChangeMusicSwitchEvent;
     public static event Action ChangeSoundSwitchEvent;
 
     public static bool MusicSwitchIsOn
     {
-        get { return PlayerPrefs.GetInt(MusicSwitchKey, 1) == 1; }
+        get { return PlayerPrefs.GetInt(MUSIC_SWITCH_KEY, 1) == 1; }
     }
 
     public static bool SoundSwitchIsOn
     {
-        get { return PlayerPrefs.GetInt(SoundSwitchKey, 1) == 1; }
+        get { return PlayerPrefs.GetInt(SOUND_SWITCH_KEY, 1) == 1; }
     }
 
     public static void SetMusicSwitch(bool isOn)
     {
-        PlayerPrefs.SetInt(MusicSwitchKey, isOn ? 1 : 0);
+        PlayerPrefs.SetInt(MUSIC_SWITCH_KEY, isOn ? 1 : 0);
         PlayerPrefs.Save();
         if (ChangeMusicSwitchEvent != null)
         {
@@ -34,7 +34,7 @@ public static class PlayerPrefsTools
 
     public static void SetSoundSwitch(bool isOn)
     {
-        PlayerPrefs.SetInt(SoundSwitchKey, isOn ? 1 : 0);
+        PlayerPrefs.SetInt(SOUND_SWITCH_KEY, isOn ? 1 : 0);
         PlayerPrefs.Save();
         if (ChangeSoundSwitchEvent != null)
         {

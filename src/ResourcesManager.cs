@@ -31,7 +31,6 @@ public class ResourcesManager : BaseSinglton<ResourcesManager>
         {
             yield break;
         }
-        GameObject clone = UnityEngine.Object.Instantiate(Resources.Load(path, typeof(GameObject))) as GameObject;
-        onLoaded(clone);
+        onLoaded(UtilsTools.LoadGameObject(path));
     }
 }

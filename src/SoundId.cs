@@ -1,7 +1,6 @@
 /// <summary>
-/// Ids of rows in the Sound table, cast to int for SoundLoader. 1001xxx are sound effects (the
-/// battle ones, 1001015 and up, are ordered by number in BattleSounds), 2001xxx music, 3000xxx the
-/// shared gun sounds and 300Nxxx the sounds of gun type N (Awm 1 is ordered by number in AwmSounds).
+/// Ids of rows in the Sound table, cast to int for SoundLoader: 1001xxx sound effects, 2001xxx
+/// music, 3000xxx shared gun sounds and 300Nxxx the sounds of gun type N.
 /// </summary>
 public enum SoundId
 {

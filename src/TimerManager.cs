@@ -69,7 +69,6 @@ public class TimerManager : BaseSinglton<TimerManager>
     {
         // A callback may add or clear handles, so the due ones are taken out before any runs.
         float now = Time.time;
-        _listDelayHandles.RemoveAll(h => h.IsCleared);
         List<DelayHandleInstance> dueHandles = _listDelayHandles.FindAll(h => h.InvokeTime <= now);
         _listDelayHandles.RemoveAll(h => h.InvokeTime <= now);
         for (int i = 0; i < dueHandles.Count; i++)

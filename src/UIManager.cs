@@ -9,7 +9,7 @@ public class UIManager : BaseSinglton<UIManager>
 {
     private const string UI_PREFAB_PATH = "UIPrefab/";
 
-    private static readonly Dictionary<System.Type, UIDialogType> DIC_DIALOG_TYPES = new Dictionary<System.Type, UIDialogType>
+    private static readonly Dictionary<System.Type, UIDialogType> _dicDialogTypes = new Dictionary<System.Type, UIDialogType>
     {
         { typeof(CurtainDialog), UIDialogType.Curtain },
         { typeof(InformDialog), UIDialogType.Inform },
@@ -107,7 +107,7 @@ public class UIManager : BaseSinglton<UIManager>
     /// </summary>
     public UIDialogType FindDialogType(System.Type dialogClass)
     {
-        return DIC_DIALOG_TYPES[dialogClass];
+        return _dicDialogTypes[dialogClass];
     }
 
     /// <summary>
@@ -144,7 +144,7 @@ public class UIManager : BaseSinglton<UIManager>
 
     private GameObject LoadUiObj(string prefabName, Transform parent)
     {
-        GameObject go = Object.Instantiate(Resources.Load(UI_PREFAB_PATH + prefabName, typeof(GameObject))) as GameObject;
+        GameObject go = UtilsTools.LoadGameObject(UI_PREFAB_PATH + prefabName);
         go.name = prefabName;
         go.SetActive(false);
         go.transform.SetParent(parent, false);

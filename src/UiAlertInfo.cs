@@ -45,6 +45,6 @@ public class UiAlertInfo : MonoBehaviour
 
     public void SetFillAmount(float per)
     {
-        _imgValue.fillAmount = Mathf.Clamp01(per);
+        _imgValue.fillAmount = per;
     }
 }

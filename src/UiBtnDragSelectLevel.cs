@@ -24,7 +24,6 @@ public class UiBtnDragSelectLevel
     /// </summary>
     public void OnAfterShow()
     {
-        _isDragging = false;
         TimerManager.Instance.UpdateEvent += Update;
     }
 

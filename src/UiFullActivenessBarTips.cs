@@ -29,8 +29,6 @@ public class UiFullActivenessBarTips
     /// </summary>
     public void AfterShow()
     {
-        _isFilling = false;
-        _onFull = null;
         TimerManager.Instance.UpdateEvent += Update;
     }
 
@@ -42,10 +40,7 @@ public class UiFullActivenessBarTips
         TimerManager.Instance.UpdateEvent -= Update;
         _isFilling = false;
         _onFull = null;
-        if (_anim.isPlaying)
-        {
-            _anim.Stop();
-        }
+        _anim.Stop();
     }
 
     /// <summary>

@@ -19,7 +19,7 @@ public static class UtilsTools
     /// <summary>
     /// The Unix epoch as local time, so a local time's timestamp is its Unix time in seconds.
     /// </summary>
-    private static readonly DateTime TimeStampStart = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).ToLocalTime();
+    private static readonly DateTime _timeStampStart = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).ToLocalTime();
 
     #region 配置查找
     public static GunContent FindGunContent(int id)
@@ -128,7 +128,7 @@ public static class UtilsTools
     /// </summary>
     public static long ConvertDateTimeToTimeStamp(DateTime time)
     {
-        return (long)(time - TimeStampStart).TotalSeconds;
+        return (long)(time - _timeStampStart).TotalSeconds;
     }
 
     /// <summary>
@@ -136,7 +136,7 @@ public static class UtilsTools
     /// </summary>
     public static DateTime TimeSpanToDateTime(int timeStamp)
     {
-        return TimeStampStart.AddSeconds(timeStamp);
+        return _timeStampStart.AddSeconds(timeStamp);
     }
 
     /// <summary>
@@ -359,13 +359,8 @@ public static class UtilsTools
     {
         AnimatorOverrideController overrideController = new AnimatorOverrideController(animator.runtimeAnimatorController);
         AnimationClip[] clips = overrideController.animationClips;
-        HashSet<AnimationClip> rebuilt = new HashSet<AnimationClip>();
         for (int i = 0; i < clips.Length; i++)
         {
-            if (!rebuilt.Add(clips[i]))
-            {
-                continue;
-            }
             AnimationClip copy = Object.Instantiate(clips[i]);
             copy.name = (keepClipName ? clips[i].name : copy.name) + nameSuffix;
             overrideController[clips[i]] = copy;

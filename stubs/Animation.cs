@@ -12,10 +12,7 @@ namespace UnityEngine
     {
         public float time { get; set; }
         public string functionName { get; set; }
-        public string stringParameter { get; set; }
-        public float floatParameter { get; set; }
         public int intParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
 
         internal AnimationEvent Copy() => (AnimationEvent)MemberwiseClone();
     }
@@ -26,7 +23,6 @@ namespace UnityEngine
         List<AnimationEvent> _events = new List<AnimationEvent>();
 
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
 
         public AnimationEvent[] events
@@ -94,7 +90,7 @@ namespace UnityEngine
             {
                 if ((inclusive ? e.time >= from : e.time > from) && e.time <= to)
                 {
-                    Engine.Send(go, e.functionName, null, e);
+                    Engine.Send(go, e);
                 }
             }
         }
@@ -108,15 +104,9 @@ namespace UnityEngine
         public string name { get; set; }
         public bool enabled { get; set; }
         public float time { get; set; }
-        public float speed { get; set; } = 1f;
-        public WrapMode wrapMode { get; set; }
         public float length => clip == null ? 0f : clip.length;
 
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
-        }
+        public float normalizedTime => length > 0f ? time / length : 0f;
     }
 
     /// <summary>
@@ -130,8 +120,6 @@ namespace UnityEngine
         public AnimationClip clip { get; set; }
 
         public bool isPlaying => _states.Exists(s => s.enabled);
-
-        public AnimationState this[string name] => State(name);
 
         AnimationState State(string name)
         {
@@ -176,13 +164,6 @@ namespace UnityEngine
             }
         }
 
-        public void Stop(string name)
-        {
-            AnimationState s = State(name);
-            s.enabled = false;
-            s.time = 0f;
-        }
-
         public AnimationClip GetClip(string name) => State(name).clip;
 
         public void AddClip(AnimationClip clip, string newName)
@@ -199,7 +180,7 @@ namespace UnityEngine
         {
             foreach (AnimationState s in ((Animation)source)._states)
             {
-                _states.Add(new AnimationState { name = s.name, clip = s.clip, speed = s.speed, wrapMode = s.wrapMode });
+                _states.Add(new AnimationState { name = s.name, clip = s.clip });
             }
         }
 
@@ -211,9 +192,9 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                bool loop = (s.wrapMode == WrapMode.Default ? s.clip?.wrapMode : s.wrapMode) == WrapMode.Loop;
+                bool loop = s.clip?.wrapMode == WrapMode.Loop;
                 float t = s.time;
-                bool ended = AnimationClip.Advance(gameObject, s.clip, ref t, ref s._started, Time.deltaTime * s.speed, loop);
+                bool ended = AnimationClip.Advance(gameObject, s.clip, ref t, ref s._started, Time.deltaTime, loop);
                 s.time = t;
                 if (ended && !loop)
                 {
@@ -226,13 +207,12 @@ namespace UnityEngine
 
     public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
 
-    public enum AnimatorConditionMode { If = 1, IfNot = 2, Greater = 3, Less = 4, Equals = 6, NotEqual = 7 }
+    public enum AnimatorConditionMode { If = 1, IfNot = 2 }
 
     public struct AnimatorCondition
     {
         public AnimatorConditionMode mode;
         public string parameter;
-        public float threshold;
     }
 
     /// <summary>Taken when all its conditions hold and, with hasExitTime, once the state's clip has ended.</summary>
@@ -244,7 +224,7 @@ namespace UnityEngine
 
         public AnimatorStateTransition AddCondition(AnimatorConditionMode mode, float threshold, string parameter)
         {
-            conditions.Add(new AnimatorCondition { mode = mode, threshold = threshold, parameter = parameter });
+            conditions.Add(new AnimatorCondition { mode = mode, parameter = parameter });
             return this;
         }
     }
@@ -253,7 +233,6 @@ namespace UnityEngine
     {
         public string name;
         public AnimationClip motion;
-        public float speed = 1f;
         public readonly List<AnimatorStateTransition> transitions = new List<AnimatorStateTransition>();
 
         public AnimatorStateTransition AddTransition(AnimatorState destinationState, bool hasExitTime = false)
@@ -296,37 +275,23 @@ namespace UnityEngine
     public class AnimatorOverrideController : RuntimeAnimatorController
     {
         readonly Dictionary<AnimatorState, AnimationClip> _originals = new Dictionary<AnimatorState, AnimationClip>();
-        RuntimeAnimatorController _base;
 
         public AnimatorOverrideController(RuntimeAnimatorController controller)
         {
-            runtimeAnimatorController = controller;
-        }
-
-        public RuntimeAnimatorController runtimeAnimatorController
-        {
-            get { return _base; }
-            set
+            controller = controller ?? new RuntimeAnimatorController();
+            var map = new Dictionary<AnimatorState, AnimatorState>();
+            foreach (AnimatorState s in controller.states)
             {
-                _base = value ?? new RuntimeAnimatorController();
-                value = _base;
-                states.Clear();
-                anyStateTransitions.Clear();
-                _originals.Clear();
-                var map = new Dictionary<AnimatorState, AnimatorState>();
-                foreach (AnimatorState s in value.states)
-                {
-                    map[s] = new AnimatorState { name = s.name, motion = s.motion, speed = s.speed };
-                    _originals[map[s]] = s.motion;
-                    states.Add(map[s]);
-                }
-                foreach (AnimatorState s in value.states)
-                {
-                    map[s].transitions.AddRange(s.transitions.Select(t => Copy(t, map)));
-                }
-                anyStateTransitions.AddRange(value.anyStateTransitions.Select(t => Copy(t, map)));
-                defaultState = value.defaultState == null ? null : map[value.defaultState];
+                map[s] = new AnimatorState { name = s.name, motion = s.motion };
+                _originals[map[s]] = s.motion;
+                states.Add(map[s]);
             }
+            foreach (AnimatorState s in controller.states)
+            {
+                map[s].transitions.AddRange(s.transitions.Select(t => Copy(t, map)));
+            }
+            anyStateTransitions.AddRange(controller.anyStateTransitions.Select(t => Copy(t, map)));
+            defaultState = controller.defaultState == null ? null : map[controller.defaultState];
         }
 
         static AnimatorStateTransition Copy(AnimatorStateTransition t, Dictionary<AnimatorState, AnimatorState> map)
@@ -338,7 +303,6 @@ namespace UnityEngine
 
         public AnimationClip this[AnimationClip original]
         {
-            get { return states.Where(s => _originals[s] == original).Select(s => s.motion).FirstOrDefault() ?? original; }
             set
             {
                 foreach (AnimatorState s in states)
@@ -355,7 +319,6 @@ namespace UnityEngine
     public struct AnimatorClipInfo
     {
         public AnimationClip clip { get; internal set; }
-        public float weight { get; internal set; }
     }
 
     /// <summary>
@@ -379,7 +342,6 @@ namespace UnityEngine
         }
 
         public AnimatorUpdateMode updateMode { get; set; }
-        public float speed { get; set; } = 1f;
 
         internal override void OnPlaceholderAdded() => _controller = new RuntimeAnimatorController();
 
@@ -399,24 +361,10 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => Set(name, value ? 1f : 0f, false);
         public bool GetBool(string name) => Get(name) != 0f;
         public void SetInteger(string name, int value) => Set(name, value, false);
-        public int GetInteger(string name) => (int)Get(name);
-        public void SetFloat(string name, float value) => Set(name, value, false);
-        public float GetFloat(string name) => Get(name);
-
-        /// <summary>Enters the named state (added blank when missing).</summary>
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
-        {
-            if (_controller == null)
-            {
-                _controller = new RuntimeAnimatorController();
-            }
-            Enter(_controller.states.Find(s => s.name == stateName) ?? _controller.AddState(stateName));
-            _time = normalizedTime * (_state.motion == null ? 0f : _state.motion.length);
-        }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
-            return _state?.motion == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = _state.motion, weight = 1f } };
+            return _state?.motion == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = _state.motion } };
         }
 
         void Enter(AnimatorState state)
@@ -436,12 +384,7 @@ namespace UnityEngine
             foreach (AnimatorCondition c in t.conditions)
             {
                 float v = Get(c.parameter);
-                bool ok = c.mode == AnimatorConditionMode.If ? v != 0f
-                    : c.mode == AnimatorConditionMode.IfNot ? v == 0f
-                    : c.mode == AnimatorConditionMode.Greater ? v > c.threshold
-                    : c.mode == AnimatorConditionMode.Less ? v < c.threshold
-                    : c.mode == AnimatorConditionMode.Equals ? v == c.threshold
-                    : v != c.threshold;
+                bool ok = c.mode == AnimatorConditionMode.If ? v != 0f : v == 0f;
                 if (!ok)
                 {
                     return false;
@@ -482,7 +425,7 @@ namespace UnityEngine
                 }
                 Enter(t.destinationState);
             }
-            float dt = (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed * _state.speed;
+            float dt = updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime;
             bool loop = _state.motion != null && _state.motion.wrapMode == WrapMode.Loop;
             _ended |= AnimationClip.Advance(gameObject, _state.motion, ref _time, ref _started, dt, loop);
         }

@@ -25,12 +25,10 @@ namespace BehaviorDesigner.Runtime.Tasks
 
     public abstract class Task
     {
-        protected GameObject gameObject;
         protected Transform transform;
 
         internal void SetOwner(GameObject owner)
         {
-            gameObject = owner;
             transform = owner.transform;
         }
 

@@ -6,9 +6,6 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
         /// <summary>Viewport rect, 0..1 of the screen.</summary>
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
@@ -45,10 +42,10 @@ namespace UnityEngine
             return transform.position + transform.rotation * new Vector3(nx * e.x * k, ny * e.y * k, position.z);
         }
 
-        /// <summary>A ray from the near plane through the screen point.</summary>
+        /// <summary>A ray from the near plane (0.3 in front) through the screen point.</summary>
         public Ray ScreenPointToRay(Vector3 pos)
         {
-            Vector3 origin = ScreenToWorldPoint(new Vector3(pos.x, pos.y, nearClipPlane));
+            Vector3 origin = ScreenToWorldPoint(new Vector3(pos.x, pos.y, 0.3f));
             Vector3 dir = orthographic ? transform.rotation * Vector3.forward : origin - transform.position;
             return new Ray(origin, dir);
         }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (headless): Component, Behaviour, MonoBehaviour, coroutines and yield instructions.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -25,7 +24,7 @@ namespace UnityEngine
 
         public GameObject gameObject => _gameObject;
         public Transform transform => _gameObject._transform;
-        public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
+        public string tag => _gameObject.tag;
         public override string name { get { return _gameObject.name; } set { _gameObject.name = value; } }
 
         internal virtual bool IsEnabled => true;
@@ -37,17 +36,10 @@ namespace UnityEngine
         internal virtual void CopiedFrom(Component source) { }
 
         public bool CompareTag(string tag) => _gameObject.tag == tag;
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
-        public Component[] GetComponents(Type type) => _gameObject.GetComponents(type);
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => _gameObject.GetComponentInChildren(type, includeInactive);
         public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => _gameObject.GetComponentsInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
-        public Component GetComponentInParent(Type type) => _gameObject.GetComponentInParent(type);
-        public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null) => _gameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -83,42 +75,12 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine._done = true;
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in Engine._coroutines)
-            {
-                if (c._owner == this && c._root == routine)
-                {
-                    c._done = true;
-                }
-            }
-        }
-
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
-
-        public void Invoke(string methodName, float time) => StartCoroutine(Engine.InvokeLater(this, methodName, time));
-
-        public static void print(object message) => Debug.Log(message);
-    }
-
-    public class YieldInstruction
-    {
     }
 
     /// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour _owner;
-        internal IEnumerator _root;
         internal readonly System.Collections.Generic.Stack<IEnumerator> _stack = new System.Collections.Generic.Stack<IEnumerator>();
         internal object _wait;
         internal int _waitFrame;
@@ -128,13 +90,12 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             _owner = owner;
-            _root = routine;
             _stack.Push(routine);
         }
     }
 
     /// <summary>Waits the given seconds of scaled game time.</summary>
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
 
@@ -144,23 +105,8 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current => null;
-
-        public bool MoveNext() => keepWaiting;
-
-        public virtual void Reset() { }
-    }
-
     /// <summary>A scene load; see SceneManager.LoadSceneAsync.</summary>
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal string _scene;
 

@@ -109,23 +109,15 @@ namespace UnityEngine
             var e = new PointerEventData { position = pos };
             Send<IPointerDownHandler>(Handler<IPointerDownHandler>(go), h => h.OnPointerDown(e));
             Engine.Frame();
-            GameObject dragged = Handler<IDragHandler>(go);
             var step = new Vector2(dx / DragSteps, dy / DragSteps);
             for (int i = 0; i < DragSteps; i++)
             {
                 pos = new Vector2(pos.x + step.x, pos.y + step.y);
                 SetTouch(finger, TouchPhase.Moved, pos, step);
-                e = new PointerEventData { position = pos, delta = step };
-                if (i == 0)
-                {
-                    Send<IBeginDragHandler>(dragged, h => h.OnBeginDrag(e));
-                }
-                Send<IDragHandler>(dragged, h => h.OnDrag(e));
                 Engine.Frame();
             }
             SetTouch(finger, TouchPhase.Ended, pos, Vector2.zero);
             e = new PointerEventData { position = pos };
-            Send<IEndDragHandler>(dragged, h => h.OnEndDrag(e));
             Send<IPointerUpHandler>(Handler<IPointerUpHandler>(go), h => h.OnPointerUp(e));
             Engine.Frame();
             return true;
@@ -313,7 +305,7 @@ namespace UnityEngine
         static void SetTouch(int finger, TouchPhase phase, Vector2 position, Vector2 delta)
         {
             Input._touches.RemoveAll(t => t.fingerId == finger);
-            Input._touches.Add(new Touch { fingerId = finger, phase = phase, position = position, deltaPosition = delta, tapCount = 1 });
+            Input._touches.Add(new Touch { fingerId = finger, phase = phase, position = position, deltaPosition = delta });
         }
 
         internal static void Reset() => _held.Clear();
@@ -327,7 +319,6 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public enum KeyCode
@@ -345,24 +336,16 @@ namespace UnityEngine
         internal static readonly List<Touch> _touches = new List<Touch>();
         static readonly HashSet<KeyCode> _queued = new HashSet<KeyCode>();
         static HashSet<KeyCode> _down = new HashSet<KeyCode>();
-        static HashSet<KeyCode> _up = new HashSet<KeyCode>();
 
         public static bool GetKeyDown(KeyCode key) => _down.Contains(key);
-        public static bool GetKey(KeyCode key) => _down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => _up.Contains(key);
         public static bool GetMouseButton(int button) => button == 0 && _touches.Count > 0;
-        public static bool GetMouseButtonDown(int button) => button == 0 && _touches.Exists(t => t.phase == TouchPhase.Began);
-        public static bool GetMouseButtonUp(int button) => button == 0 && _touches.Exists(t => t.phase == TouchPhase.Ended);
-        public static Vector3 mousePosition => _touches.Count == 0 ? Vector3.zero : new Vector3(_touches[0].position.x, _touches[0].position.y, 0f);
         public static int touchCount => _touches.Count;
         public static Touch[] touches => _touches.ToArray();
-        public static Touch GetTouch(int index) => _touches[index];
 
         internal static void QueueKey(KeyCode key) => _queued.Add(key);
 
         internal static void BeginFrame()
         {
-            _up = _down;
             _down = new HashSet<KeyCode>(_queued);
             _queued.Clear();
         }
@@ -385,7 +368,6 @@ namespace UnityEngine
             _touches.Clear();
             _queued.Clear();
             _down.Clear();
-            _up.Clear();
             Device.Reset();
         }
     }
@@ -398,9 +380,9 @@ namespace UnityEngine
         internal static readonly List<string> _drawn = new List<string>();
         static GUISkin _skin;
 
-        public static Color backgroundColor { get; set; } = Color.white;
+        public static Color backgroundColor { get; set; }
 
-        public static GUISkin skin { get { return _skin ?? (_skin = new GUISkin()); } set { _skin = value; } }
+        public static GUISkin skin => _skin ?? (_skin = new GUISkin());
 
         public static bool Button(Rect position, string text)
         {
@@ -424,19 +406,18 @@ namespace UnityEngine
             _pressed = false;
             _drawn.Clear();
             _skin = null;
-            backgroundColor = Color.white;
         }
     }
 
-    public sealed class GUISkin : ScriptableObject
+    public sealed class GUISkin : Object
     {
-        public GUIStyle label { get; set; } = new GUIStyle();
+        public GUIStyle label { get; } = new GUIStyle();
     }
 
     public sealed class GUIStyle
     {
         public int fontSize { get; set; }
-        public GUIStyleState normal { get; set; } = new GUIStyleState();
+        public GUIStyleState normal { get; } = new GUIStyleState();
     }
 
     public sealed class GUIStyleState

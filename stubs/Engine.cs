@@ -20,7 +20,7 @@ namespace UnityEngine
         static readonly List<Object> _destroyQueue = new List<Object>();
         static readonly List<Component> _pendingStart = new List<Component>();
         static readonly List<AsyncOperation> _loads = new List<AsyncOperation>();
-        internal static readonly List<Coroutine> _coroutines = new List<Coroutine>();
+        static readonly List<Coroutine> _coroutines = new List<Coroutine>();
 
         /// <summary>The scene's root objects in hierarchy order (DontDestroyOnLoad ones too).</summary>
         public static List<GameObject> Roots { get; } = new List<GameObject>();
@@ -90,7 +90,7 @@ namespace UnityEngine
             Input.BeginFrame();
             RunStarts();
             Time._fixedAcc += Time._delta;
-            while (Time.fixedDeltaTime > 0f && Time._fixedAcc + 1e-6 >= Time.fixedDeltaTime)
+            while (Time._fixedAcc + 1e-6 >= Time.fixedDeltaTime)
             {
                 Time._fixedAcc -= Time.fixedDeltaTime;
                 Time._inFixed = true;
@@ -335,13 +335,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>MonoBehaviour.Invoke: calls the method after the delay (scaled time).</summary>
-        internal static IEnumerator InvokeLater(MonoBehaviour owner, string method, float delay)
-        {
-            yield return new WaitForSeconds(delay);
-            Invoke(owner, FindMethod(owner.GetType(), method), null);
-        }
-
         static void FlushDestroy()
         {
             while (_destroyQueue.Count > 0)
@@ -435,17 +428,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine co in _coroutines)
-            {
-                if (co._owner == owner)
-                {
-                    co._done = true;
-                }
-            }
-        }
-
         static void Step(Coroutine co)
         {
             while (!co._done)
@@ -488,6 +470,7 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Steps the coroutines whose wait is over; at the end of a frame it only ends those whose owner is gone.</summary>
         static void RunCoroutines(bool endOfFrame)
         {
             foreach (Coroutine co in _coroutines.ToArray())
@@ -502,8 +485,8 @@ namespace UnityEngine
                     continue;
                 }
                 object w = co._wait;
-                if ((w is WaitForEndOfFrame) != endOfFrame
-                    || (!endOfFrame && co._waitFrame >= Time.frameCount)
+                if (endOfFrame
+                    || co._waitFrame >= Time.frameCount
                     || (w is WaitForSeconds && Time._time + 1e-6 < co._until)
                     || (w is Coroutine inner && !inner._done)
                     || (w is AsyncOperation op && !op.isDone))
@@ -530,27 +513,11 @@ namespace UnityEngine
             return null;
         }
 
-        static void Invoke(Component target, MethodInfo method, object[] args)
-        {
-            if (method == null)
-            {
-                return;
-            }
-            try
-            {
-                method.Invoke(target, args);
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException ?? e);
-            }
-        }
-
         /// <summary>
-        /// SendMessage, and an animation event (evt) fired on the object: the method of that name on each
-        /// of its scripts is called, its one parameter taken from the value or from the event.
+        /// An animation event fired on the object: the method of that name on each of its scripts is
+        /// called, its one int parameter taken from the event.
         /// </summary>
-        internal static void Send(GameObject go, string name, object value, AnimationEvent evt)
+        internal static void Send(GameObject go, AnimationEvent evt)
         {
             if (!go.activeInHierarchy)
             {
@@ -559,36 +526,25 @@ namespace UnityEngine
             bool received = false;
             foreach (Component c in go._components.ToArray())
             {
-                MethodInfo m = c is MonoBehaviour && !c._destroyed ? FindMethod(c.GetType(), name) : null;
-                if (m == null)
+                MethodInfo m = c is MonoBehaviour && !c._destroyed ? FindMethod(c.GetType(), evt.functionName) : null;
+                ParameterInfo[] ps = m?.GetParameters();
+                if (m == null || ps.Length == 1 && ps[0].ParameterType != typeof(int))
                 {
                     continue;
                 }
-                ParameterInfo[] ps = m.GetParameters();
-                object[] args = null;
-                if (ps.Length == 1)
-                {
-                    Type pt = ps[0].ParameterType;
-                    object arg = evt == null ? value
-                        : pt == typeof(AnimationEvent) ? evt
-                        : pt == typeof(int) ? evt.intParameter
-                        : pt == typeof(float) ? evt.floatParameter
-                        : pt == typeof(string) ? evt.stringParameter
-                        : (object)evt.objectReferenceParameter;
-                    if (arg != null && !pt.IsInstanceOfType(arg))
-                    {
-                        continue;
-                    }
-                    args = new[] { arg };
-                }
                 received = true;
-                Invoke(c, m, args);
+                try
+                {
+                    m.Invoke(c, ps.Length == 1 ? new object[] { evt.intParameter } : null);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException ?? e);
+                }
             }
             if (!received)
             {
-                Debug.LogError(evt == null
-                    ? "SendMessage " + name + " has no receiver!"
-                    : "'" + go.name + "' AnimationEvent '" + name + "' has no receiver! Are you missing a component?");
+                Debug.LogError("'" + go.name + "' AnimationEvent '" + evt.functionName + "' has no receiver! Are you missing a component?");
             }
         }
 

@@ -4,34 +4,18 @@ using System.Collections.Generic;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
-    public abstract class UnityEventBase
+    public class UnityEvent
     {
-        protected readonly List<System.Delegate> _listeners = new List<System.Delegate>();
+        readonly List<UnityAction> _listeners = new List<UnityAction>();
 
         public void RemoveAllListeners() => _listeners.Clear();
-    }
 
-    public class UnityEvent : UnityEventBase
-    {
         public void AddListener(UnityAction call) => _listeners.Add(call);
-        public void RemoveListener(UnityAction call) => _listeners.Remove(call);
 
         public void Invoke()
         {
             foreach (UnityAction call in _listeners.ToArray()) call();
-        }
-    }
-
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call) => _listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => _listeners.Remove(call);
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (UnityAction<T0> call in _listeners.ToArray()) call(arg0);
         }
     }
 }
@@ -43,51 +27,23 @@ namespace UnityEngine.EventSystems
         public virtual bool IsActive() => isActiveAndEnabled;
     }
 
-    public abstract class AbstractEventData
-    {
-    }
-
-    public class BaseEventData : AbstractEventData
-    {
-    }
-
-    public class PointerEventData : BaseEventData
+    public class PointerEventData
     {
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
     }
 
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IPointerDownHandler : IEventSystemHandler
+    public interface IPointerDownHandler
     {
         void OnPointerDown(PointerEventData eventData);
     }
 
-    public interface IPointerUpHandler : IEventSystemHandler
+    public interface IPointerUpHandler
     {
         void OnPointerUp(PointerEventData eventData);
     }
 
-    public interface IPointerClickHandler : IEventSystemHandler
+    public interface IPointerClickHandler
     {
         void OnPointerClick(PointerEventData eventData);
-    }
-
-    public interface IBeginDragHandler : IEventSystemHandler
-    {
-        void OnBeginDrag(PointerEventData eventData);
-    }
-
-    public interface IDragHandler : IEventSystemHandler
-    {
-        void OnDrag(PointerEventData eventData);
-    }
-
-    public interface IEndDragHandler : IEventSystemHandler
-    {
-        void OnEndDrag(PointerEventData eventData);
     }
 }

@@ -22,17 +22,7 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false, false) { }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
 
         /// <summary>A detached object is outside the scene (an asset) until it gets a parent.</summary>
         internal GameObject(string name, bool placeholder, bool detached)
@@ -79,8 +69,6 @@ namespace UnityEngine
                 Engine.SetTreeActive(this, !was);
             }
         }
-
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
@@ -264,22 +252,5 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
             => Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)(object)c);
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = _transform; t != null; t = t._parent)
-            {
-                Component c = t._gameObject.activeInHierarchy ? t._gameObject.FindComponent(type) : null;
-                if (c != null)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
-
-        public void SendMessage(string methodName, object value = null) => Engine.Send(this, methodName, value, null);
     }
 }

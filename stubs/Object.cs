@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static implicit operator bool(Object exists) => exists != null;
-
         public static bool operator ==(Object x, Object y)
         {
             bool xNull = (object)x == null || x._destroyed;
@@ -36,22 +34,11 @@ namespace UnityEngine
         /// <summary>Asset copy; lists the asset owns are copied by the override.</summary>
         internal virtual Object CloneAsset() => (Object)MemberwiseClone();
 
-        public static Object Instantiate(Object original) => Clone(original, null, false, Vector3.zero, Quaternion.identity);
+        public static Object Instantiate(Object original) => Clone(original, null);
 
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, Vector3.zero, Quaternion.identity);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null);
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, true, position, rotation);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clone(original, parent, true, position, rotation);
-
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => (T)Instantiate((Object)original, position, rotation, parent);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
 
         /// <summary>Takes effect at the end of the frame.</summary>
         public static void Destroy(Object obj)
@@ -83,7 +70,7 @@ namespace UnityEngine
             }
         }
 
-        static Object Clone(Object original, Transform parent, bool world, Vector3 position, Quaternion rotation)
+        static Object Clone(Object original, Transform parent)
         {
             if (original == null)
             {
@@ -109,10 +96,10 @@ namespace UnityEngine
             copy._isAsset = false;
             Transform t = copy.transform;
             t.SetParentRaw(parent);
-            if (world || parent == null)
+            if (parent == null)
             {
-                t.position = world ? position : source.transform.position;
-                t.rotation = world ? rotation : source.transform.rotation;
+                t.position = source.transform.position;
+                t.rotation = source.transform.rotation;
             }
             if (copy.activeInHierarchy)
             {
@@ -198,7 +185,7 @@ namespace UnityEngine
                 result = map.TryGetValue(o, out Object mapped) ? mapped : o;
                 return true;
             }
-            if (value is Delegate || value is Events.UnityEventBase)
+            if (value is Delegate || value is Events.UnityEvent)
             {
                 return false;
             }
@@ -228,11 +215,6 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A data asset object.</summary>
-    public class ScriptableObject : Object
-    {
-    }
-
     public sealed class SerializeField : Attribute
     {
     }
@@ -260,8 +242,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Class, AllowMultiple = true)]
     public class SpaceAttribute : PropertyAttribute
     {
-        public SpaceAttribute() { }
-
         public SpaceAttribute(float height) { }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (headless): raycasts against box, sphere and capsule colliders; rigidbody, character controller, nav agent.
+// Stand-in for the Unity engine (headless): raycasts against box colliders; rigidbody, character controller, nav agent.
 using System;
 using System.Collections.Generic;
 
@@ -6,10 +6,7 @@ namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force = 0,
-        Acceleration = 5,
-        Impulse = 1,
-        VelocityChange = 2
+        Impulse = 1
     }
 
     [Flags]
@@ -64,7 +61,7 @@ namespace UnityEngine
                 if ((layerMask & (1 << t.gameObject.layer)) == 0) continue;
                 foreach (Collider c in t.GetComponents<Collider>())
                 {
-                    if (c.enabled && c.Intersect(ray, out RaycastHit hit) && hit.distance <= maxDistance)
+                    if (c.Intersect(ray, out RaycastHit hit) && hit.distance <= maxDistance)
                     {
                         hits.Add(hit);
                     }
@@ -73,22 +70,10 @@ namespace UnityEngine
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits;
         }
-
-        /// <summary>Entry distance of a ray into a sphere (not from inside), or -1.</summary>
-        internal static float RaySphere(Ray ray, Vector3 c, float r)
-        {
-            Vector3 m = ray.origin - c;
-            float b = Vector3.Dot(m, ray.direction), cc = Vector3.Dot(m, m) - r * r;
-            float disc = b * b - cc;
-            if (cc < 0f || disc < 0f) return -1f;
-            float t = -b - Mathf.Sqrt(disc);
-            return t >= 0f ? t : -1f;
-        }
     }
 
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
 
         internal virtual bool Intersect(Ray ray, out RaycastHit hit)
@@ -96,17 +81,10 @@ namespace UnityEngine
             hit = default;
             return false;
         }
-
-        protected bool Hit(Ray ray, float t, Vector3 normal, out RaycastHit hit)
-        {
-            hit = new RaycastHit { point = ray.GetPoint(t), normal = normal.normalized, distance = t, collider = this };
-            return true;
-        }
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
         internal override bool Intersect(Ray ray, out RaycastHit hit)
@@ -115,7 +93,7 @@ namespace UnityEngine
             Quaternion inv = Quaternion.Inverse(transform.rotation);
             Vector3 s = transform.lossyScale;
             Vector3 o = inv * (ray.origin - transform.position), d = inv * ray.direction;
-            float[] lo = { o.x / s.x - center.x, o.y / s.y - center.y, o.z / s.z - center.z };
+            float[] lo = { o.x / s.x, o.y / s.y, o.z / s.z };
             float[] ld = { d.x / s.x, d.y / s.y, d.z / s.z };
             float[] half = { size.x / 2f, size.y / 2f, size.z / 2f };
             float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
@@ -138,70 +116,8 @@ namespace UnityEngine
             var n = new float[3];
             n[axis] = sign;
             Vector3 worldNormal = transform.rotation * new Vector3(n[0] / s.x, n[1] / s.y, n[2] / s.z);
-            return Hit(ray, tMin, worldNormal, out hit);
-        }
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-
-        internal override bool Intersect(Ray ray, out RaycastHit hit)
-        {
-            hit = default;
-            Vector3 s = transform.lossyScale;
-            Vector3 c = transform.position + transform.rotation * Vector3.Scale(center, s);
-            float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-            float t = Physics.RaySphere(ray, c, r);
-            return t >= 0f && Hit(ray, t, ray.GetPoint(t) - c, out hit);
-        }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        /// <summary>0 = X, 1 = Y, 2 = Z axis.</summary>
-        public int direction { get; set; } = 1;
-
-        internal override bool Intersect(Ray ray, out RaycastHit hit)
-        {
-            hit = default;
-            Vector3 s = transform.lossyScale;
-            float[] sc = { Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z) };
-            Vector3 localAxis = direction == 0 ? Vector3.right : direction == 2 ? Vector3.forward : Vector3.up;
-            Vector3 a = (transform.rotation * localAxis).normalized;
-            Vector3 c = transform.position + transform.rotation * Vector3.Scale(center, s);
-            float r = radius * Math.Max(sc[(direction + 1) % 3], sc[(direction + 2) % 3]);
-            float half = Math.Max(height * sc[direction] / 2f - r, 0f);
-            Vector3 p0 = c - a * half;
-            float best = -1f;
-            Vector3 normal = Vector3.zero;
-            // Cylinder side between the two cap centres.
-            Vector3 m = ray.origin - p0, dp = ray.direction - a * Vector3.Dot(ray.direction, a), mp = m - a * Vector3.Dot(m, a);
-            float qa = Vector3.Dot(dp, dp), qb = Vector3.Dot(mp, dp), qc = Vector3.Dot(mp, mp) - r * r;
-            if (qa > 1e-12f && qc > 0f && qb * qb - qa * qc >= 0f)
-            {
-                float t = (-qb - Mathf.Sqrt(qb * qb - qa * qc)) / qa;
-                float along = Vector3.Dot(m + ray.direction * t, a);
-                if (t >= 0f && along >= 0f && along <= 2f * half)
-                {
-                    best = t;
-                    normal = ray.GetPoint(t) - (p0 + a * along);
-                }
-            }
-            foreach (Vector3 cap in new[] { p0, c + a * half })
-            {
-                float t = Physics.RaySphere(ray, cap, r);
-                if (t >= 0f && (best < 0f || t < best))
-                {
-                    best = t;
-                    normal = ray.GetPoint(t) - cap;
-                }
-            }
-            return best >= 0f && Hit(ray, best, normal, out hit);
+            hit = new RaycastHit { point = ray.GetPoint(tMin), normal = worldNormal.normalized, distance = tMin, collider = this };
+            return true;
         }
     }
 
@@ -223,27 +139,19 @@ namespace UnityEngine
         private bool _isKinematic;
 
         public bool isKinematic { get => _isKinematic; set { _isKinematic = value; if (value) velocity = Vector3.zero; } }
-        public bool useGravity { get; set; } = true;
         public Vector3 velocity { get; set; }
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        /// <summary>An impulse's linear part only; no spin is simulated.</summary>
+        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
         {
             if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Impulse:
-                case ForceMode.VelocityChange: velocity += force; break;
-                default: velocity += force * Time.fixedDeltaTime; break;
-            }
+            velocity += force;
         }
-
-        /// <summary>Linear part only; no spin is simulated.</summary>
-        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) => AddForce(force, mode);
 
         private void FixedUpdate()
         {
             if (_isKinematic) return;
-            if (useGravity) velocity += new Vector3(0f, -9.81f, 0f) * Time.fixedDeltaTime;
+            velocity += new Vector3(0f, -9.81f, 0f) * Time.fixedDeltaTime;
             transform.position += velocity * Time.fixedDeltaTime;
         }
     }
@@ -260,7 +168,7 @@ namespace UnityEngine.AI
         public bool isStopped { get; set; }
         public bool hasPath { get; private set; }
         public Vector3 nextPosition => transform.position;
-        public Vector3 destination { get => _destination; set => SetDestination(value); }
+        public Vector3 destination => _destination;
 
         public bool SetDestination(Vector3 target)
         {

@@ -22,9 +22,8 @@ namespace UnityEngine
         public static float time => (float)_time;
         public static float deltaTime => _inFixed ? fixedDeltaTime : (float)_delta;
         public static float unscaledDeltaTime => _frame == 0 ? 0f : (float)FrameTime;
-        public static float unscaledTime => (float)_unscaled;
         public static float realtimeSinceStartup => (float)_unscaled;
-        public static float fixedDeltaTime { get; set; } = (float)FrameTime;
+        public static float fixedDeltaTime => (float)FrameTime;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount => _frame;
 
@@ -42,7 +41,6 @@ namespace UnityEngine
             _frame = 0;
             _inFixed = false;
             timeScale = 1f;
-            fixedDeltaTime = (float)FrameTime;
         }
     }
 
@@ -52,8 +50,6 @@ namespace UnityEngine
         static string Text(object message) => message == null ? "Null" : message.ToString();
 
         public static void Log(object message) => Engine.Log(Text(message));
-
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
 
         public static void LogWarning(object message) => Engine.Log("Warning: " + Text(message));
 
@@ -68,7 +64,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, Android = 11, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -94,8 +90,6 @@ namespace UnityEngine
         public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer
             : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
 
-        public static bool isEditor => false;
-
         /// <summary>The game assembly's informational version (without a "+commit" suffix), else "1.0.0".</summary>
         public static string version
         {
@@ -108,30 +102,28 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Kept in PlayerPrefs.txt in persistentDataPath, written by Save.</summary>
+    /// <summary>Int values, kept in PlayerPrefs.txt in persistentDataPath, written by Save.</summary>
     public static class PlayerPrefs
     {
-        static Dictionary<string, object> _values;
+        static Dictionary<string, int> _values;
 
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
 
-        static Dictionary<string, object> Values
+        static Dictionary<string, int> Values
         {
             get
             {
                 if (_values == null)
                 {
-                    _values = new Dictionary<string, object>();
+                    _values = new Dictionary<string, int>();
                     if (File.Exists(FilePath))
                     {
                         foreach (string line in File.ReadAllLines(FilePath))
                         {
                             string[] p = line.Split('\t');
-                            if (p.Length == 3)
+                            if (p.Length == 3 && p[0] == "i")
                             {
-                                string v = Uri.UnescapeDataString(p[2]);
-                                _values[Uri.UnescapeDataString(p[1])] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture)
-                                    : p[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                                _values[Uri.UnescapeDataString(p[1])] = int.Parse(Uri.UnescapeDataString(p[2]), CultureInfo.InvariantCulture);
                             }
                         }
                     }
@@ -142,22 +134,12 @@ namespace UnityEngine
 
         internal static void ClearCache() => _values = null;
 
-        static T Get<T>(string key, T defaultValue) => Values.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
-
-        public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-        public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
-        public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
+        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out int v) ? v : defaultValue;
         public static void SetInt(string key, int value) => Values[key] = value;
-        public static void SetFloat(string key, float value) => Values[key] = value;
-        public static void SetString(string key, string value) => Values[key] = value;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
 
         public static void Save()
         {
-            var lines = Values.Select(p => (p.Value is int ? "i" : p.Value is float ? "f" : "s") + "\t" + Uri.EscapeDataString(p.Key)
-                + "\t" + Uri.EscapeDataString(Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
+            var lines = Values.Select(p => "i\t" + Uri.EscapeDataString(p.Key) + "\t" + p.Value.ToString(CultureInfo.InvariantCulture));
             File.WriteAllLines(FilePath, lines);
         }
     }

@@ -60,8 +60,6 @@ namespace UnityEngine
 
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
 
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -73,9 +71,7 @@ namespace UnityEngine
             }
         }
 
-        public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-
-        public Transform root => _parent == null ? this : _parent.root;
+        public Transform parent => _parent;
 
         public void SetParent(Transform p) => SetParent(p, true);
 
@@ -184,8 +180,6 @@ namespace UnityEngine
 
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-
         public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
     }
 
@@ -205,8 +199,6 @@ namespace UnityEngine
         public Vector2 anchorMin { get { return _anchorMin; } set { _anchorMin = value; } }
         public Vector2 anchorMax { get { return _anchorMax; } set { _anchorMax = value; } }
         public Vector2 pivot { get { return _pivot; } set { _pivot = value; } }
-
-        public Rect rect => new Rect(-_pivot.x * _sizeDelta.x, -_pivot.y * _sizeDelta.y, _sizeDelta.x, _sizeDelta.y);
 
         internal override void CopyLocal(Transform source)
         {

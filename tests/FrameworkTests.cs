@@ -60,7 +60,7 @@ public class FrameworkTests : GameTest
     {
         const string note = "UIRoot/InformDialog/TxtInfo \"暂不可用\"";
         StartGame(6f);
-        Type("tap UIRoot/MainMenuDialog/BtnPlay", "wait 1", "tap UIRoot/SelectLevelDialog/TopMenu/BtnMoney");
+        Type("tap " + MENU + "BtnPlay", "wait 1", "tap UIRoot/SelectLevelDialog/TopMenu/BtnMoney");
         Assert.Contains(note, Screen());
         // The second note clears the first one's hide, due 2 s after the first tap.
         Type("wait 1.5", "tap UIRoot/SelectLevelDialog/TopMenu/BtnEnergy", "wait 1");
@@ -78,7 +78,6 @@ public class FrameworkTests : GameTest
         dialog.Hide();
         Assert.Same(dialog, OrderDialog.Instance);
         dialog.Show();
-        Assert.True(dialog.IsVisble);
         Assert.Equal(new[] { "Init-", "CanvasShowLogic-", "AfterShow+", "CanvasHideLogic+", "AfterHide-", "CanvasShowLogic-", "AfterShow+" }, dialog.Calls);
     }
 

@@ -13,8 +13,14 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
+    protected const string MENU = "UIRoot/MainMenuDialog/";
     protected readonly List<string> Log = new List<string>();
     private readonly string _saveDir;
+
+    protected static SaveDataManager Save
+    {
+        get { return SaveDataManager.Instance; }
+    }
 
     protected GameTest()
     {
@@ -62,6 +68,14 @@ public abstract class GameTest : IDisposable
     protected string Screen()
     {
         return Device.Screen();
+    }
+
+    /// <summary>
+    /// The screen line of the note showing the text of the given language id.
+    /// </summary>
+    protected static string Inform(int id)
+    {
+        return "UIRoot/InformDialog/TxtInfo \"" + LanguageManager.Instance.GetValue(id) + "\"";
     }
 
     protected void AssertNoErrors()

@@ -27,16 +27,6 @@ public static class HuntLevel
     }
 
     /// <summary>
-    /// Enters the level as TestLevel does. The player prefab is blank, so it is given the "Player"
-    /// tag its art carries (Deer and ConditionForAnimalBeHit read it).
-    /// </summary>
-    public static void Enter()
-    {
-        TestLevel.Enter();
-        PlayerData.Instance.CurCharacterData.gameObject.tag = Tags.Player;
-    }
-
-    /// <summary>
     /// A deer of attribute 101 at position facing the spawn (-z); its tree runs tasks in order.
     /// </summary>
     public static AnimalAi Deer(LevelInitializer level, string name, Vector3 position, params Task[] tasks)

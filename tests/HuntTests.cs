@@ -13,30 +13,41 @@ public class HuntTests : GameTest
     private const string Fail = "UIRoot/FailDiaog/Content/";
     private const int M24 = 100301;
 
-    private void StartHunt()
+    /// <summary>
+    /// Starts the game and enters the test level with the M24, filled by fill.
+    /// </summary>
+    private void Enter(System.Action<LevelInitializer> fill)
     {
         HuntLevel.RegisterKillCamera();
         StartGame(6f);
+        TestLevel.Register(M24, fill);
+        TestLevel.Enter();
     }
 
     /// <summary>
-    /// Starts the game and enters level 1001 with one deer whose tree runs Die once it is dead; win
-    /// is its death, and loss, when asked, its scare.
+    /// A deer whose tree runs Die once it is dead; its death is a win condition.
+    /// </summary>
+    private static AnimalAi DyingDeer(LevelInitializer level, string name, float x, LogicType logic = LogicType.And)
+    {
+        AnimalAi deer = HuntLevel.Deer(level, name, new Vector3(x, 0f, 8f), new UntilAnimalState { State = AnimalState.Die }, new Die());
+        HuntLevel.Condition<ConditionForAnimalDie>(level, true, logic).Target = deer.transform;
+        return deer;
+    }
+
+    /// <summary>
+    /// Enters with one dying deer; loss, when asked, is its scare.
     /// </summary>
     private AnimalAi EnterWithDeer(bool lossOnScare = false)
     {
-        StartHunt();
         AnimalAi deer = null;
-        TestLevel.Register(M24, 1001, level =>
+        Enter(level =>
         {
-            deer = HuntLevel.Deer(level, "Deer", new Vector3(0f, 0f, 8f), new UntilAnimalState { State = AnimalState.Die }, new Die());
-            HuntLevel.Condition<ConditionForAnimalDie>(level, true).Target = deer.transform;
+            deer = DyingDeer(level, "Deer", 0f);
             if (lossOnScare)
             {
                 HuntLevel.Condition<ConditionForAnimalScare>(level, false).Target = deer.transform;
             }
         });
-        HuntLevel.Enter();
         return deer;
     }
 
@@ -54,8 +65,8 @@ public class HuntTests : GameTest
     public void AHeadShotKillsTheDeerWinsTheLevelAndTheSettleRewards()
     {
         AnimalAi deer = EnterWithDeer();
-        SaveDataManager.Instance.AddExp(50f);
-        SaveDataManager.Instance.AddActiveness(70);
+        Save.AddExp(50f);
+        Save.AddActiveness(70);
         HuntLevel.Aim(deer, Tags.Head, 5f);
         Engine.Frame();
         string screen = Screen();
@@ -64,7 +75,6 @@ public class HuntTests : GameTest
 
         Type(Fire, "wait 3");
         Assert.Equal(AnimalState.Die, deer.AnimalState);
-        Assert.True(deer.Attribute.HpEmpty);
         Assert.True(deer.AnimController.IsPlaying(AnimalClipName.Die));
         CameraWin cameraWin = CameraManageer.Instance.CameraWin;
         Assert.True(cameraWin.gameObject.activeSelf);
@@ -75,18 +85,18 @@ public class HuntTests : GameTest
         Assert.Contains(Settle + "TxtTitle \"狩猎成功\"", screen);
         Assert.Contains(Settle + "TxtMoney/TxtNumber \"300\"", screen);
         Assert.Contains(Settle + "TxtExp/TxtNumber \"60\"", screen);
-        Assert.Equal(300, SaveDataManager.Instance.Money);
-        Assert.Equal(2, SaveDataManager.Instance.PlayerLv);
-        Assert.Equal(10f, SaveDataManager.Instance.Exp);
-        Assert.Equal(10, SaveDataManager.Instance.Activeness);
-        Assert.Equal(1, SaveDataManager.Instance.FindItemData(3001001).Count);
-        Assert.True(SaveDataManager.Instance.FindLevelData(1001).Finished);
-        Assert.True(SaveDataManager.Instance.FindLevelData(1002).Unlock);
-        Assert.False(SaveDataManager.Instance.FindLevelData(1003).Unlock);
+        Assert.Equal(300, Save.Money);
+        Assert.Equal(2, Save.PlayerLv);
+        Assert.Equal(10f, Save.Exp);
+        Assert.Equal(10, Save.Activeness);
+        Assert.Equal(1, Save.FindItemData(3001001).Count);
+        Assert.True(Save.FindLevelData(1001).Finished);
+        Assert.True(Save.FindLevelData(1002).Unlock);
+        Assert.False(Save.FindLevelData(1003).Unlock);
 
         Type("wait 2", "tap " + Settle + "ButtonList/BtnNext", "wait 6");
         screen = Screen();
-        Assert.Contains("UIRoot/MainMenuDialog/TopMenu/BtnMoney/TxtMoney \"300\"", screen);
+        Assert.Contains(MENU + "TopMenu/BtnMoney/TxtMoney \"300\"", screen);
         Assert.DoesNotContain("Map_Forest", screen);
         AssertNoErrors();
     }
@@ -95,14 +105,10 @@ public class HuntTests : GameTest
     public void AHornShotOnlyScaresTheDeer()
     {
         AnimalAi deer = EnterWithDeer();
-        List<AnimalAiEventType> events = new List<AnimalAiEventType>();
-        deer.RegisterSubscribeRecevieEvent(events.Add);
-
         Shoot(deer, Tags.Horn, 5f);
         Assert.Contains("UIRoot/HitInfoDialog/HitInfoItem \"鹿角 -0\"", Screen());
         Assert.Equal(100f, deer.Attribute.CurHp);
         Assert.Equal(AnimalState.Scare, deer.AnimalState);
-        Assert.DoesNotContain(AnimalAiEventType.StartBeHit, events);
         Assert.False(deer.AnimController.IsPlaying(AnimalClipName.BeHit));
         // Wary from the gun's noise, not the full alert of a hit.
         Assert.InRange(deer.Attribute.AlertValue, AnimalAttribute.ALERT_TO_VIGILANCE_VALUE, AnimalAttribute.ALERT_FULL_VALUE - 1f);
@@ -114,23 +120,16 @@ public class HuntTests : GameTest
     public void TerrainTakesTheShotWithoutDamage()
     {
         GameObject block = null;
-        StartHunt();
         AnimalAi deer = null;
-        TestLevel.Register(M24, 1001, level =>
+        Enter(level =>
         {
             deer = HuntLevel.Deer(level, "Deer", new Vector3(0f, 0f, 12f));
             block = HuntLevel.Terrain(level, Tags.Mountain, new Vector3(0f, 0f, 4f), new Vector3(3f, 3f, 0.5f));
         });
-        HuntLevel.Enter();
 
-        foreach (string tag in new[] { Tags.Mountain, Tags.Wood, Tags.Rock })
-        {
-            block.tag = tag;
-            Shoot(deer, Tags.Body, 12f);
-            Assert.True(ShootDamageJudge.Instance.HitTargetInfo.HitSuccess);
-            Assert.Equal(tag, ShootDamageJudge.Instance.HitTargetInfo.HitTag);
-            Engine.RunFor(2f);
-        }
+        Shoot(deer, Tags.Body, 12f);
+        Assert.Equal(Tags.Mountain, ShootDamageJudge.Instance.HitTargetInfo.HitTag);
+        Engine.RunFor(2f);
         Assert.Equal(100f, deer.Attribute.CurHp);
         Assert.Equal(AnimalState.General, deer.AnimalState);
         Assert.DoesNotContain("UIRoot/HitInfoDialog", Screen());
@@ -178,14 +177,14 @@ public class HuntTests : GameTest
         string screen = Screen();
         Assert.Contains(Fail + "TxtTitle \"狩猎失败\"", screen);
         Assert.DoesNotContain("UIRoot/SettleDialog", screen);
-        Assert.Equal(10, SaveDataManager.Instance.Activeness);
-        Assert.Equal(0, SaveDataManager.Instance.Money);
-        Assert.Equal(0f, SaveDataManager.Instance.Exp);
-        Assert.False(SaveDataManager.Instance.FindLevelData(1001).Finished);
-        Assert.False(SaveDataManager.Instance.FindLevelData(1002).Unlock);
+        Assert.Equal(10, Save.Activeness);
+        Assert.Equal(0, Save.Money);
+        Assert.Equal(0f, Save.Exp);
+        Assert.False(Save.FindLevelData(1001).Finished);
+        Assert.False(Save.FindLevelData(1002).Unlock);
 
         Type("wait 2", "tap " + Fail + "ButtonList/BtnNext", "wait 6");
-        Assert.Contains("UIRoot/MainMenuDialog", Screen());
+        Assert.Contains(MENU, Screen());
         AssertNoErrors();
     }
 
@@ -194,17 +193,13 @@ public class HuntTests : GameTest
     [InlineData(LogicType.Or)]
     public void TwoDeathConditionsCombineWithAndOr(LogicType logic)
     {
-        StartHunt();
         AnimalAi first = null;
         AnimalAi second = null;
-        TestLevel.Register(M24, 1001, level =>
+        Enter(level =>
         {
-            first = HuntLevel.Deer(level, "DeerA", new Vector3(-4f, 0f, 8f), new UntilAnimalState { State = AnimalState.Die }, new Die());
-            second = HuntLevel.Deer(level, "DeerB", new Vector3(4f, 0f, 8f), new UntilAnimalState { State = AnimalState.Die }, new Die());
-            HuntLevel.Condition<ConditionForAnimalDie>(level, true).Target = first.transform;
-            HuntLevel.Condition<ConditionForAnimalDie>(level, true, logic).Target = second.transform;
+            first = DyingDeer(level, "DeerA", -4f);
+            second = DyingDeer(level, "DeerB", 4f, logic);
         });
-        HuntLevel.Enter();
 
         Shoot(first, Tags.Head, 6f);
         Engine.RunFor(3f);

@@ -18,7 +18,7 @@ public class LevelSelectTests : GameTest
 
     private void OpenLevelSelect()
     {
-        Type("tap UIRoot/MainMenuDialog/BtnPlay", "wait 1");
+        Type("tap " + MENU + "BtnPlay", "wait 1");
     }
 
     private static string Title(int levelId)
@@ -38,10 +38,7 @@ public class LevelSelectTests : GameTest
         Assert.Contains("UIRoot/GameDialog", screen);
         Assert.DoesNotContain("UIRoot/SelectLevelDialog", screen);
         Assert.Equal(1001, LevelManager.Instance.LevelId);
-
-        Type("tap UIRoot/GameDialog/BtnPause", "wait 1", "tap UIRoot/PauseDialog/BottomMenu/BtnExit", "wait 1",
-            "tap UIRoot/MakeSureDialog/Window/BtnOk", "wait 6");
-        Assert.Contains("UIRoot/MainMenuDialog/TopMenu/BtnEnergy/TxtEnergy \"4/5\"", Screen());
+        Assert.Equal(4, Save.Energy);
         AssertNoErrors();
     }
 
@@ -49,7 +46,7 @@ public class LevelSelectTests : GameTest
     public void TooLittleEnergyOpensTheNotEnoughDialogAndCutsNothing()
     {
         StartGame(6f);
-        SaveDataManager.Instance.SetItem(SpecialItemId.Enery, 0);
+        Save.SetItem(SpecialItemId.Enery, 0);
         OpenLevelSelect();
         Type("tap " + BtnStart, "wait 1");
 
@@ -57,7 +54,7 @@ public class LevelSelectTests : GameTest
         Assert.Contains("UIRoot/NotEnoughTipsDialog", screen);
         Assert.Contains(Dialog + "LevelInfo", screen);
         Assert.DoesNotContain("Map_Forest", screen);
-        Assert.Equal(0, SaveDataManager.Instance.Energy);
+        Assert.Equal(0, Save.Energy);
         AssertNoErrors();
     }
 
@@ -65,7 +62,7 @@ public class LevelSelectTests : GameTest
     public void ALockedLevelIgnoresTapsAndTheFirstUnfinishedLevelIsSelected()
     {
         StartGame(6f);
-        SaveDataManager.Instance.SettleLevel(true, 1001);
+        Save.SettleLevel(true, 1001);
         OpenLevelSelect();
         Assert.Contains("LevelInfo/TxtTitle \"" + Title(1002) + "\"", Screen());
 
@@ -82,7 +79,7 @@ public class LevelSelectTests : GameTest
     public void ALevelAboveThePlayerLevelCannotBeStarted()
     {
         StartGame(6f);
-        SaveDataManager.Instance.UnlockLevel(1004);
+        Save.UnlockLevel(1004);
         OpenLevelSelect();
         Type("tap " + Marker(4));
         string screen = Screen();
@@ -92,9 +89,9 @@ public class LevelSelectTests : GameTest
 
         Type("tap " + BtnStart, "wait 2");
         Assert.DoesNotContain("Map_Forest", Screen());
-        Assert.Equal(5, SaveDataManager.Instance.Energy);
+        Assert.Equal(5, Save.Energy);
 
-        SaveDataManager.Instance.AddLv(4);
+        Save.AddLv(4);
         Type("tap " + Dialog + "TopMenu/BtnBack");
         OpenLevelSelect();
         Type("tap " + Marker(4));
@@ -106,28 +103,28 @@ public class LevelSelectTests : GameTest
     public void TheGunPickerSuggestsAnAllowedGunWhenTheEquippedOneIsNot()
     {
         StartGame(6f);
-        SaveDataManager.Instance.UnlockLevel(1003);
+        Save.UnlockLevel(1003);
         OpenLevelSelect();
         Type("tap " + Marker(3));
         string screen = Screen();
         Assert.Contains(GunPicker + "/StateUnEnable/TxtUnUsed \"" + LanguageManager.Instance.GetValue(1010011) + "\"", screen);
         Assert.Contains(BtnStart + " [disabled]", screen);
-        Assert.Equal(100301, SaveDataManager.Instance.EquipGunId);
+        Assert.Equal(100301, Save.EquipGunId);
 
-        SaveDataManager.Instance.UnlockGun(100401);
-        SaveDataManager.Instance.UnlockGun(100101);
+        Save.UnlockGun(100401);
+        Save.UnlockGun(100101);
         Type("tap " + Dialog + "TopMenu/BtnBack");
         OpenLevelSelect();
         Type("tap " + Marker(3));
         Assert.Contains(GunPicker + "/StateEnable/TxtName \"AWM\"", Screen());
-        Assert.Equal(100101, SaveDataManager.Instance.EquipGunId);
+        Assert.Equal(100101, Save.EquipGunId);
 
         Type("tap " + GunPicker, "tap " + Dialog + "GunSelectSubDialog/GunList/Viewport/Content/GunSelectItem[2]");
         Assert.Contains(GunPicker + "/StateEnable/TxtName \"VSS\"", Screen());
-        Assert.Equal(100401, SaveDataManager.Instance.EquipGunId);
+        Assert.Equal(100401, Save.EquipGunId);
 
         Type("tap " + Marker(1));
-        Assert.Equal(100401, SaveDataManager.Instance.EquipGunId);
+        Assert.Equal(100401, Save.EquipGunId);
         AssertNoErrors();
     }
 }

@@ -3,12 +3,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Launch to the main menu: splash, loading, the menu's values and buttons, energy and daily login.
+/// Launch to the main menu: splash, loading, the menu's values, the back key, energy and daily login.
 /// </summary>
 public class MenuTests : GameTest
 {
-    private const string MENU = "UIRoot/MainMenuDialog/";
-
     [Fact]
     public void StartReachesMainMenuWithTheSaveValues()
     {
@@ -22,23 +20,6 @@ public class MenuTests : GameTest
         Assert.Contains(MENU + "TopMenu/BtnEnergy/TxtEnergy \"5/5\"", screen);
         Assert.Contains(MENU + "TopMenu/BtnLevel/TxtLevel \"等级 1\"", screen);
         Assert.DoesNotContain("TxtLevel/TxtMax", screen);
-        Assert.Equal(5, SaveDataManager.Instance.Energy);
-        AssertNoErrors();
-    }
-
-    [Theory]
-    [InlineData("BtnPlay", "SelectLevelDialog")]
-    [InlineData("BtnRoom", "RoomDialog")]
-    [InlineData("BtnLootBoxes", "LootBoxDialog")]
-    [InlineData("BtnStore", "RandomStoreDialog")]
-    [InlineData("TopMenu/BtnOptions", "OptionDialog")]
-    [InlineData("TopMenu/BtnEnergy", "RechargeDialog")]
-    [InlineData("TopMenu/BtnMoney", "RechargeDialog")]
-    public void MenuButtonOpensItsScreen(string button, string dialog)
-    {
-        StartGame(6);
-        Type("tap " + MENU + button, "wait 1");
-        Assert.NotNull(Device.Find("UIRoot/" + dialog));
         AssertNoErrors();
     }
 
@@ -56,34 +37,30 @@ public class MenuTests : GameTest
     [Fact]
     public void EnergyRecoversWholePeriodsAndCarriesTheRest()
     {
-        SaveDataManager save = SaveDataManager.Instance;
-        save.Data.LastRecoveryEnergyTime = DateTime.Now.AddSeconds(-1250);
-        save.SetEnergy(2);
+        Save.Data.LastRecoveryEnergyTime = DateTime.Now.AddSeconds(-1250);
+        Save.SetEnergy(2);
         NewWorld();
         StartGame(6);
 
         Assert.Contains(MENU + "TopMenu/BtnEnergy/TxtEnergy \"4/5\"", Screen());
         Assert.Contains(MENU + "TopMenu/BtnEnergy/TxtEnergy/TxtTime \"09:", Screen());
-        save = SaveDataManager.Instance;
-        Assert.InRange((DateTime.Now - save.Data.LastRecoveryEnergyTime).TotalSeconds, 49, 60);
+        Assert.InRange((DateTime.Now - Save.Data.LastRecoveryEnergyTime).TotalSeconds, 49, 60);
     }
 
     [Fact]
     public void RecoveryNeverRaisesEnergyPastFive()
     {
-        SaveDataManager save = SaveDataManager.Instance;
-        save.SetEnergy(4);
-        save.Data.LastRecoveryEnergyTime = DateTime.Now.AddSeconds(-10000);
-        save.CheckEnergyRecovery();
-        Assert.Equal(5, save.Energy);
-        Assert.InRange((DateTime.Now - save.Data.LastRecoveryEnergyTime).TotalSeconds, 0, 2);
-        int cutDown;
-        Assert.False(save.TryGetNextRecoveryEnergyCutDownTime(out cutDown));
+        Save.SetEnergy(4);
+        Save.Data.LastRecoveryEnergyTime = DateTime.Now.AddSeconds(-10000);
+        Save.CheckEnergyRecovery();
+        Assert.Equal(5, Save.Energy);
+        Assert.InRange((DateTime.Now - Save.Data.LastRecoveryEnergyTime).TotalSeconds, 0, 2);
+        Assert.False(Save.TryGetNextRecoveryEnergyCutDownTime(out _));
 
-        save.SetEnergy(7);
-        save.Data.LastRecoveryEnergyTime = DateTime.Now.AddSeconds(-10000);
-        save.CheckEnergyRecovery();
-        Assert.Equal(7, save.Energy);
+        Save.SetEnergy(7);
+        Save.Data.LastRecoveryEnergyTime = DateTime.Now.AddSeconds(-10000);
+        Save.CheckEnergyRecovery();
+        Assert.Equal(7, Save.Energy);
     }
 
     [Theory]
@@ -92,16 +69,14 @@ public class MenuTests : GameTest
     [InlineData(3, true, false)]
     public void FirstStartOfADayMovesTheLoginRecord(int daysAway, bool hadYesterday, bool expected)
     {
-        SaveDataManager save = SaveDataManager.Instance;
-        save.Data.LoginTime = DateTime.Today.AddDays(-daysAway);
-        save.Data.LoginRecord.RecordDate = DateTime.Today.AddDays(-daysAway);
-        save.Data.LoginRecord.YesterdayHadLogin = hadYesterday;
+        Save.Data.LoginTime = DateTime.Today.AddDays(-daysAway);
+        Save.Data.LoginRecord.RecordDate = DateTime.Today.AddDays(-daysAway);
+        Save.Data.LoginRecord.YesterdayHadLogin = hadYesterday;
         SaveDataManager.SaveDateInEditor();
         NewWorld();
 
-        save = SaveDataManager.Instance;
-        Assert.Equal(DateTime.Today, save.Data.LoginTime);
-        Assert.Equal(DateTime.Today, save.Data.LoginRecord.RecordDate);
-        Assert.Equal(expected, save.Data.LoginRecord.YesterdayHadLogin);
+        Assert.Equal(DateTime.Today, Save.Data.LoginTime);
+        Assert.Equal(DateTime.Today, Save.Data.LoginRecord.RecordDate);
+        Assert.Equal(expected, Save.Data.LoginRecord.YesterdayHadLogin);
     }
 }

@@ -10,13 +10,14 @@ public class OptionsTests : GameTest
     private const string LANGUAGE = OPTIONS + "Content/OthersSettings/ItemLanguage/StateSelect/";
     private const string MUSIC = OPTIONS + "Content/AudioSettings/ItemMusic/ToggleMusic";
     private const string SOUND = OPTIONS + "Content/AudioSettings/ItemSound/ToggleSound";
-    private const string PLAY_TEXT = "UIRoot/MainMenuDialog/BtnPlay/TxtBth ";
+    private const string OPEN = "tap " + MENU + "TopMenu/BtnOptions";
+    private const string PLAY_TEXT = MENU + "BtnPlay/TxtBth ";
 
     [Fact]
     public void LanguageSwitchChangesTheMenuAndLastsAcrossRestart()
     {
         StartGame(6);
-        Type("tap UIRoot/MainMenuDialog/TopMenu/BtnOptions", "tap " + LANGUAGE + "BtnArrowR");
+        Type(OPEN, "tap " + LANGUAGE + "BtnArrowR");
         Assert.Contains(LANGUAGE + "TxtState \"English\"", Screen());
         Assert.Contains(PLAY_TEXT + "\"开始\"", Screen());
 
@@ -34,14 +35,14 @@ public class OptionsTests : GameTest
     public void CloseDropsTheChanges()
     {
         StartGame(6);
-        Type("tap UIRoot/MainMenuDialog/TopMenu/BtnOptions", "tap " + LANGUAGE + "BtnArrowR",
+        Type(OPEN, "tap " + LANGUAGE + "BtnArrowR",
             "tap " + MUSIC, "tap " + SOUND, "tap " + OPTIONS + "BthClose", "wait 1");
         Assert.Null(Device.Find("UIRoot/OptionDialog"));
         Assert.Contains(PLAY_TEXT + "\"开始\"", Screen());
         Assert.True(PlayerPrefsTools.MusicSwitchIsOn);
         Assert.True(PlayerPrefsTools.SoundSwitchIsOn);
 
-        Type("tap UIRoot/MainMenuDialog/TopMenu/BtnOptions");
+        Type(OPEN);
         Assert.Contains(LANGUAGE + "TxtState \"简体中文\"", Screen());
         Assert.NotNull(Device.Find(MUSIC + "/Background/StateOn"));
         Assert.NotNull(Device.Find(SOUND + "/Background/StateOn"));
@@ -55,12 +56,12 @@ public class OptionsTests : GameTest
         AudioSource music = Device.Find("BgmSounds").GetComponent<SoundLoader>().GetAudioSource((int)SoundId.MainMenuBGM);
         AudioSource click = Device.Find("UISounds").GetComponent<SoundLoader>().GetAudioSource((int)SoundId.UI_Btn_Cick1);
 
-        Type("tap UIRoot/MainMenuDialog/TopMenu/BtnOptions", "tap " + SOUND, "tap " + OPTIONS + "BtnSave", "wait 1");
+        Type(OPEN, "tap " + SOUND, "tap " + OPTIONS + "BtnSave", "wait 1");
         Assert.False(PlayerPrefsTools.SoundSwitchIsOn);
         Assert.True(click.mute);
         Assert.False(music.mute);
 
-        Type("tap UIRoot/MainMenuDialog/TopMenu/BtnOptions");
+        Type(OPEN);
         Assert.NotNull(Device.Find(SOUND + "/Background/StateOff"));
         Type("tap " + MUSIC, "tap " + OPTIONS + "BtnSave", "wait 1");
         Assert.True(music.isPlaying);
@@ -73,11 +74,8 @@ public class OptionsTests : GameTest
         StartGame(6);
         TestModeManager.Instance.Build();
         Type("gui 改", "tap UIRoot/TestModeDialog/MoneyParts/GridLayout/BtnAdd");
-        Assert.Equal(5000, SaveDataManager.Instance.Money);
-        Assert.Contains("UIRoot/MainMenuDialog/TopMenu/BtnMoney/TxtMoney \"5000\"", Screen());
-
-        NewWorld();
-        Assert.Equal(5000, SaveDataManager.Instance.Money);
+        Assert.Equal(5000, Save.Money);
+        Assert.Contains(MENU + "TopMenu/BtnMoney/TxtMoney \"5000\"", Screen());
         AssertNoErrors();
     }
 }

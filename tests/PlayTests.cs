@@ -30,7 +30,7 @@ public class PlayTests : GameTest
     public void PlayingALevelEnteredFromTheMenu()
     {
         StartGame(6f);
-        Type("tap UIRoot/MainMenuDialog/BtnPlay", "wait 2",
+        Type("tap " + MENU + "BtnPlay", "wait 2",
             "tap UIRoot/SelectLevelDialog/LevelInfo/ButtonList/BtnStart", "wait 8");
         Assert.Contains(AMMO + "5\"", Screen());
 
@@ -55,7 +55,7 @@ public class PlayTests : GameTest
         Type("tap UIRoot/GameDialog/BtnPause", "wait 0.5", "tap UIRoot/PauseDialog/BottomMenu/BtnRestart", "wait 0.5",
             "tap UIRoot/MakeSureDialog/Window/BtnOk", "wait 8");
         Assert.Contains(AMMO + "5\"", Screen());
-        Assert.Equal(3, SaveDataManager.Instance.Energy);
+        Assert.Equal(3, Save.Energy);
         AssertNoErrors();
     }
 
@@ -144,7 +144,7 @@ public class PlayTests : GameTest
     public void RestartWithTooLittleEnergyIsRefusedAndGiveUpReturnsToTheMenu()
     {
         StartGame(6f);
-        SaveDataManager.Instance.SetEnergy(1);
+        Save.SetEnergy(1);
         TestLevel.Register(100301);
         TestLevel.Enter();
         Type("tap UIRoot/GameDialog/BtnPause", "wait 0.5");
@@ -153,10 +153,10 @@ public class PlayTests : GameTest
         Assert.DoesNotContain("UIRoot/MakeSureDialog", Screen());
 
         Type("tap UIRoot/PauseDialog/BottomMenu/BtnExit", "wait 0.5", "tap UIRoot/MakeSureDialog/Window/BtnOk", "wait 8");
-        Assert.Contains("UIRoot/MainMenuDialog/BtnPlay", Screen());
+        Assert.Contains(MENU + "BtnPlay", Screen());
         Assert.DoesNotContain("UIRoot/GameDialog", Screen());
-        Assert.Equal(0, SaveDataManager.Instance.Energy);
-        Assert.Equal(0, SaveDataManager.Instance.Money);
+        Assert.Equal(0, Save.Energy);
+        Assert.Equal(0, Save.Money);
         Assert.Equal(1f, Time.timeScale);
     }
 }

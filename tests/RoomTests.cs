@@ -19,16 +19,6 @@ public class RoomTests : GameTest
     private const int M24_FRAGMENT = 2001003;
     private const int SILENCER = 300101;
 
-    private static SaveDataManager Save
-    {
-        get { return SaveDataManager.Instance; }
-    }
-
-    private static string Inform(int id)
-    {
-        return "UIRoot/InformDialog/TxtInfo \"" + LanguageManager.Instance.GetValue(id) + "\"";
-    }
-
     /// <summary>
     /// The save as written to disk: the game's own SetNull makes the next Instance read it again.
     /// </summary>
@@ -40,7 +30,7 @@ public class RoomTests : GameTest
 
     private void OpenRoom(params string[] then)
     {
-        Type("tap UIRoot/MainMenuDialog/BtnRoom", "wait 1");
+        Type("tap " + MENU + "BtnRoom", "wait 1");
         Type(then);
     }
 

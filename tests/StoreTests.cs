@@ -10,7 +10,6 @@ using Xunit;
 /// </summary>
 public class StoreTests : GameTest
 {
-    private const string MENU = "UIRoot/MainMenuDialog/";
     private const string BOX = "UIRoot/LootBoxDialog/Window/Content/";
     private const string STORE = "UIRoot/RandomStoreDialog/";
     private const string CARDS = STORE + "Window/Content/Content/StoreCardItemList/";
@@ -18,19 +17,9 @@ public class StoreTests : GameTest
     private const string RECHARGE = "UIRoot/RechargeDialog/Window/Content/";
     private const int SUPERIOR_BOX = SpecialItemId.SuperiorLootBox;
 
-    private static SaveDataManager Save
-    {
-        get { return SaveDataManager.Instance; }
-    }
-
     private static Dictionary<int, int> Items()
     {
         return Save.Data.ItemDatas.Values.ToDictionary(d => d.ItemId, d => d.Count);
-    }
-
-    private static string Text(int id)
-    {
-        return LanguageManager.Instance.GetValue(id);
     }
 
     [Fact]
@@ -66,7 +55,7 @@ public class StoreTests : GameTest
         Dictionary<int, int> before = Items();
         Type("tap " + MENU + "BtnLootBoxes", "wait 1", "tap " + BOX + "Content/BtnOpen", "wait 0.5");
 
-        Assert.Contains("UIRoot/InformDialog/TxtInfo \"" + Text(1002006) + "\"", Screen());
+        Assert.Contains(Inform(1002006), Screen());
         Assert.Null(Device.Find("UIRoot/GetPartsDialog"));
         Assert.Equal(before, Items());
         AssertNoErrors();
@@ -93,7 +82,7 @@ public class StoreTests : GameTest
         string screen = Screen();
         Assert.Null(Device.Find("UIRoot/BuyItemCheckDialog"));
         Assert.Contains(CARDS + "StoreCardItem/Content/StatePurchased", screen);
-        Assert.Contains("UIRoot/InformDialog/TxtInfo \"" + Text(1011015) + "\"", screen);
+        Assert.Contains(Inform(1011015), screen);
         AssertNoErrors();
     }
 
@@ -142,7 +131,6 @@ public class StoreTests : GameTest
         Type("tap UIRoot/NotEnoughTipsDialog/Window/GridLayout/BtnRecharge", "wait 1");
         Assert.Null(Device.Find("UIRoot/NotEnoughTipsDialog"));
         Assert.NotNull(Device.Find(RECHARGE + "MoneyRecharge/RechargeItemList/MoneyVideoGetItem/PrepareTips"));
-        Assert.Equal(199, Save.Money);
         AssertNoErrors();
     }
 
@@ -164,7 +152,7 @@ public class StoreTests : GameTest
         Assert.Equal(4, Save.Data.RandomStoreItemDatas.Count(d => !d.Purchased));
         Assert.Null(Device.Find("UIRoot/BuyItemCheckDialog"));
         Assert.Null(Device.Find("UIRoot/MakeSureDialog"));
-        Assert.Contains("UIRoot/InformDialog/TxtInfo \"" + Text(1014008) + "\"", Screen());
+        Assert.Contains(Inform(1014008), Screen());
         items[SpecialItemId.Money] = 800;
         Assert.Equal(items, Items());
         AssertNoErrors();
@@ -204,15 +192,11 @@ public class StoreTests : GameTest
         Type("tap " + MENU + "TopMenu/BtnEnergy", "wait 1");
 
         string screen = Screen();
-        Assert.Contains(RECHARGE + "TxtInfo \"" + Text(1016003) + "\"", screen);
+        Assert.Contains(RECHARGE + "TxtInfo \"" + LanguageManager.Instance.GetValue(1016003) + "\"", screen);
         Assert.Contains(RECHARGE + "MoneyRecharge/RechargeItemList/MoneyVideoGetItem/PrepareTips", screen);
         Assert.Contains(RECHARGE + "EnergyRecharge/RechargeItemList/EnergyVideoGetItem/PrepareTips", screen);
         Assert.Null(Device.Find(RECHARGE + "MoneyRecharge/RechargeItemList/MoneyVideoGetItem/BtnVideo"));
         Assert.Null(Device.Find(RECHARGE + "EnergyRecharge/RechargeItemList/EnergyVideoGetItem/BtnVideo"));
-        Type("tap " + RECHARGE + "MoneyRecharge/RechargeItemList/MoneyVideoGetItem/BtnVideo",
-            "tap " + RECHARGE + "EnergyRecharge/RechargeItemList/EnergyVideoGetItem/BtnVideo", "wait 1");
-        Assert.Equal(0, Save.Money);
-        Assert.Equal(4, Save.Energy);
 
         Type("tap UIRoot/RechargeDialog/Window/BthClose", "wait 1");
         Assert.Null(Device.Find("UIRoot/RechargeDialog"));

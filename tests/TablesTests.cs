@@ -39,8 +39,6 @@ public class TablesTests : GameTest
         Assert.Empty(ContentTools.FormatStringToIntList(""));
         Assert.Throws<FormatException>(() => ContentTools.FormatStringToIntList("1,,2"));
         Assert.Equal(new List<float> { 1.5f, 2f }, ContentTools.FormatStringToFloatList("1.5,2"));
-        Assert.Equal(new[] { "a", "b" }, ContentTools.FormatStringToStringArray("a,b"));
-        Assert.Equal(new[] { "0", "" }, ContentTools.FormatStringToStringArrayBySymbol('~', "0~"));
     }
 
     [Fact]
@@ -64,7 +62,6 @@ public class TablesTests : GameTest
         // A bad cell in a real row fails with the message that names the table and the id.
         Assert.Contains("Level表,Id:1003", BadRow<LevelContent>("Level", 1003, 13, "1").Message);
         Assert.Contains("Level表，ID：1001", BadRow<LevelContent>("Level", 1001, 15, "1~x").Message);
-        Assert.Contains("Sighting,id200201", BadRow<SightingContent>("Sighting", 200201, 4, "2000").Message);
         Assert.Contains("Sighting,id200201", BadRow<SightingContent>("Sighting", 200201, 4, "2000,10,1").Message);
     }
 

@@ -8,27 +8,28 @@ using UnityEngine;
 public static class TestLevel
 {
     /// <summary>
-    /// Call after the game is started (GameScenes.Register). The scene root holds StartIn (TestMode,
-    /// gunId, levelId) and a child "Level" with LevelInitializer, LevelAssetData, LevelDecision,
-    /// LevelProcess and the spawn GenericPoint "Spawn" at the origin facing +z, with LeftEdge and
-    /// RightEdge 5 m to each side. fill adds to the level (animals, conditions) before it starts.
+    /// Call after the game is started. Level 1001 with StartIn (TestMode, gunId) over a child "Level"
+    /// whose spawn point is at the origin facing +z, edges 5 m to each side; fill adds animals and
+    /// conditions before it starts.
     /// </summary>
-    public static void Register(int gunId, int levelId = 1001, Action<LevelInitializer> fill = null)
+    public static void Register(int gunId, Action<LevelInitializer> fill = null)
     {
-        Engine.RegisterScene(SceneNames.MapForest, () => Build(gunId, levelId, fill));
+        Engine.RegisterScene(SceneNames.MapForest, () => Build(gunId, fill));
     }
 
     /// <summary>
-    /// Enters the level through the game's own call (the level select's Start: energy cost, loading
-    /// scene) and lets the given seconds pass.
+    /// Enters the level through the level select's own call (energy cost, loading scene). The blank
+    /// player prefab is given the "Player" tag its art carries (Deer and ConditionForAnimalBeHit
+    /// read it).
     /// </summary>
-    public static void Enter(int levelId = 1001, float seconds = 5f)
+    public static void Enter()
     {
-        LevelManager.Instance.CostEnterLevel(UtilsTools.FindLevelContent(levelId));
-        Engine.RunFor(seconds);
+        LevelManager.Instance.CostEnterLevel(UtilsTools.FindLevelContent(1001));
+        Engine.RunFor(5f);
+        PlayerData.Instance.CurCharacterData.gameObject.tag = Tags.Player;
     }
 
-    private static void Build(int gunId, int levelId, Action<LevelInitializer> fill)
+    private static void Build(int gunId, Action<LevelInitializer> fill)
     {
         GameObject root = new GameObject(SceneNames.MapForest);
         Transform level = Child(root.transform, "Level", Vector3.zero);
@@ -46,7 +47,7 @@ public static class TestLevel
         StartIn startIn = root.AddComponent<StartIn>();
         startIn.TestMode = true;
         startIn.GunId = gunId;
-        startIn.LevelId = levelId;
+        startIn.LevelId = 1001;
         startIn.LevelAssetData = level;
     }
 
