@@ -16,6 +16,7 @@ public class MainMenuStartIn : MonoBehaviour
     void Start()
     {
         UISounds.Instance.Build();
+        BgmSounds.Instance.PlayMainMenuBgm();
         CameraManageer.Instance.DisableAllCamera();
         PlayerData.Instance.SetMapConfig(MapConfig);
         CameraManageer.Instance.BuildCameraSelectLevel(LevelCamera);

@@ -92,6 +92,7 @@ public class StartIn : MonoBehaviour
         BaseSinglton<CameraManageer>.Instance.CameraShoot.OpenRender();
         BaseSinglton<CameraManageer>.Instance.CameraShoot.SetVisble(true);
 
+        BgmSounds.Instance.PlayMissionBgm();
         BaseDialog<CurtainDialog>.Instance.BlackToWhite(delegate() { });
     }
 

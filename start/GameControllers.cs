@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The host's part of the missing prefabs' Animator controllers: the players' guns and the pause and
 /// confirm windows get an Animator whose state graph is worked out from the code that drives it,
-/// with blank clips under the names the code looks up. The rest of each prefab stays blank.
+/// with blank clips under the names the code looks up; the players also get their "Player" tag.
+/// The rest of each prefab stays blank.
 /// </summary>
 public static class GameControllers
 {
@@ -13,10 +14,10 @@ public static class GameControllers
 
     public static void Register()
     {
-        Engine.RegisterPrefab("Character/Player_Awm", go => AddAnimator(go, Gun(true, false)));
-        Engine.RegisterPrefab("Character/Player_M24", go => AddAnimator(go, Gun(true, false)));
-        Engine.RegisterPrefab("Character/Player_Kar98k", go => AddAnimator(go, Gun(true, true)));
-        Engine.RegisterPrefab("Character/Player_Vss", go => AddAnimator(go, Gun(false, false)));
+        Engine.RegisterPrefab("Character/Player_Awm", go => AddPlayer(go, Gun(true, false)));
+        Engine.RegisterPrefab("Character/Player_M24", go => AddPlayer(go, Gun(true, false)));
+        Engine.RegisterPrefab("Character/Player_Kar98k", go => AddPlayer(go, Gun(true, true)));
+        Engine.RegisterPrefab("Character/Player_Vss", go => AddPlayer(go, Gun(false, false)));
         Engine.RegisterPrefab("UIPrefab/PauseDialog", go => AddAnimator(go, Window("UI_Pause_In", "UI_Pause_Out")));
         Engine.RegisterPrefab("UIPrefab/MakeSureDialog", go => AddAnimator(go, Window("UI_DefaultWindow_In_AC", "UI_DefaultWindow_Out_AC")));
     }
@@ -24,6 +25,15 @@ public static class GameControllers
     private static void AddAnimator(GameObject go, RuntimeAnimatorController controller)
     {
         go.AddComponent<Animator>().runtimeAnimatorController = controller;
+    }
+
+    /// <summary>
+    /// A player's prefab carries the "Player" tag that the animals read off their attacker.
+    /// </summary>
+    private static void AddPlayer(GameObject go, RuntimeAnimatorController controller)
+    {
+        go.tag = Tags.Player;
+        AddAnimator(go, controller);
     }
 
     /// <summary>

@@ -180,7 +180,7 @@ namespace UnityEngine
             }
             if (go.FindComponent(typeof(Selectable)) is Selectable s)
             {
-                sb.Append(s.interactable ? " [interactable]" : " [disabled]");
+                sb.Append(s.IsInteractable() ? " [interactable]" : " [disabled]");
             }
             sb.AppendLine();
             var seen = new Dictionary<string, int>();

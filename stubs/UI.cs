@@ -47,6 +47,19 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
+
+        /// <summary>Off also when an enabled CanvasGroup on the object or a parent has interactable off.</summary>
+        public bool IsInteractable()
+        {
+            for (Transform t = transform; t != null; t = t._parent)
+            {
+                if (t._gameObject.FindComponent(typeof(CanvasGroup)) is CanvasGroup g && g.enabled && !g.interactable)
+                {
+                    return false;
+                }
+            }
+            return interactable;
+        }
     }
 
     /// <summary>Clicked by the device stand-in through IPointerClickHandler.</summary>
@@ -60,7 +73,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable) onClick.Invoke();
+            if (IsInteractable()) onClick.Invoke();
         }
     }
 
@@ -70,7 +83,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable) isOn = !isOn;
+            if (IsInteractable()) isOn = !isOn;
         }
     }
 

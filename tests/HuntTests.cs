@@ -73,7 +73,7 @@ public class HuntTests : GameTest
         Assert.Contains("UIRoot/GameDialog/HitInfo/TxtInfo \"鹿（目标）\"", screen);
         Assert.Contains("TxtProcess \"进度 0/1\"", screen);
 
-        Type(Fire, "wait 3");
+        Type(Fire, "wait 1.5");
         Assert.Equal(AnimalState.Die, deer.AnimalState);
         Assert.True(deer.AnimController.IsPlaying(AnimalClipName.Die));
         CameraWin cameraWin = CameraManageer.Instance.CameraWin;
@@ -94,7 +94,11 @@ public class HuntTests : GameTest
         Assert.True(Save.FindLevelData(1002).Unlock);
         Assert.False(Save.FindLevelData(1003).Unlock);
 
-        Type("wait 2", "tap " + Settle + "ButtonList/BtnNext", "wait 6");
+        // BtnNext takes no tap in its first two seconds.
+        Assert.Contains(Settle + "ButtonList/BtnNext [disabled]", screen);
+        Type("tap " + Settle + "ButtonList/BtnNext", "wait 0.5");
+        Assert.Contains(Settle + "TxtTitle", Screen());
+        Type("wait 1", "tap " + Settle + "ButtonList/BtnNext", "wait 6");
         screen = Screen();
         Assert.Contains(MENU + "TopMenu/BtnMoney/TxtMoney \"300\"", screen);
         Assert.DoesNotContain("Map_Forest", screen);

@@ -52,13 +52,13 @@ public class OptionsTests : GameTest
     public void SwitchesMuteOnlyTheirOwnPlayingSources()
     {
         StartGame(6);
-        BgmSounds.Instance.PlayMainMenuBgm();
         AudioSource music = Device.Find("BgmSounds").GetComponent<SoundLoader>().GetAudioSource((int)SoundId.MainMenuBGM);
         AudioSource click = Device.Find("UISounds").GetComponent<SoundLoader>().GetAudioSource((int)SoundId.UI_Btn_Cick1);
 
         Type(OPEN, "tap " + SOUND, "tap " + OPTIONS + "BtnSave", "wait 1");
         Assert.False(PlayerPrefsTools.SoundSwitchIsOn);
         Assert.True(click.mute);
+        Assert.True(music.isPlaying);
         Assert.False(music.mute);
 
         Type(OPEN);

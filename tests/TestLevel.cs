@@ -18,15 +18,12 @@ public static class TestLevel
     }
 
     /// <summary>
-    /// Enters the level through the level select's own call (energy cost, loading scene). The blank
-    /// player prefab is given the "Player" tag its art carries (Deer and ConditionForAnimalBeHit
-    /// read it).
+    /// Enters the level through the level select's own call (energy cost, loading scene).
     /// </summary>
     public static void Enter()
     {
         LevelManager.Instance.CostEnterLevel(UtilsTools.FindLevelContent(1001));
         Engine.RunFor(5f);
-        PlayerData.Instance.CurCharacterData.gameObject.tag = Tags.Player;
     }
 
     private static void Build(int gunId, Action<LevelInitializer> fill)
