@@ -50,7 +50,7 @@ public class AnimalAi : MonoBehaviour {
 
     /// <summary>
     /// Built lazily on first access from AnimalType. Only Deer creates a character; for Bear or any
-    /// other type this stays null, so callers that use it will throw.
+    /// other type this stays null, and callers skip the character's part.
     /// </summary>
     public AnimalCharacter AnimalCharacter
     {
@@ -100,8 +100,8 @@ public class AnimalAi : MonoBehaviour {
     }
 
     /// <summary>
-    /// Must run before EnableBehaviorTree. It throws if AttributeId has no configuration, and the
-    /// alert subscription needs a non-null AnimalCharacter.
+    /// Must run before EnableBehaviorTree. It throws if AttributeId has no configuration; an animal
+    /// with no AnimalCharacter gets no alert subscription.
     /// </summary>
     public void InitSetCom()
     {
@@ -117,7 +117,10 @@ public class AnimalAi : MonoBehaviour {
 
         // Every call adds another subscription, so calling this twice makes WhenAlertAdd run twice
         // per alert increase.
-        Attribute.OnAlertAddEvent += AnimalCharacter.WhenAlertAdd;
+        if (AnimalCharacter != null)
+        {
+            Attribute.OnAlertAddEvent += AnimalCharacter.WhenAlertAdd;
+        }
 
         _damageMeters = new DamageMeters();
     }
@@ -256,7 +259,10 @@ public class AnimalAi : MonoBehaviour {
     {
         Attribute.CutHp(partsType, damage);
         BaseSinglton<LevelEventCenter>.Instance.SendOnAnimalBeHitEvent(this, attacker);
-        AnimalCharacter.BeHit(partsType, damage, attacker);
+        if (AnimalCharacter != null)
+        {
+            AnimalCharacter.BeHit(partsType, damage, attacker);
+        }
     }
 
 
@@ -344,8 +350,10 @@ public class AnimalAi : MonoBehaviour {
     public void OnAnimalDie()
     {
         BaseSinglton<LevelEventCenter>.Instance.SendOnAnimalDieEvent(this);
-        // Like InitSetCom, this adds a WhenAlertAdd subscription rather than removing one.
-        Attribute.OnAlertAddEvent += AnimalCharacter.WhenAlertAdd;
+        if (AnimalCharacter != null)
+        {
+            Attribute.OnAlertAddEvent -= AnimalCharacter.WhenAlertAdd;
+        }
         Attribute.OnAnimalDie();
 
     }
@@ -384,7 +392,7 @@ public class AnimalAi : MonoBehaviour {
             return false;
         }
 
-        return false;
+        return true;
     }
 
 }

@@ -60,7 +60,7 @@ public class AnimalAttribute : SerializedMonoBehaviour
     public float ScareAddEscape = 30;			//受惊增加逃跑值
 
     [BoxGroup("逃跑参数")]
-    public float EscapeHp = 10;			//逃跑血量
+    public float EscapeHp = 0.1f;			//逃跑血量
     [BoxGroup("负伤参数")]
     [Range(0, 1)]
     public float InjuryJudgeCoff = 0.5f;
@@ -213,7 +213,7 @@ public class AnimalAttribute : SerializedMonoBehaviour
     {
         get
         {
-            if (CurHp < EscapeHp)
+            if (GetCurHpPercent() < EscapeHp)
             {
                 EscapeValue = ESCAPE_FULL_VALUE;
             }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 public class AnimalAttributeContent : BaseContent
 {
@@ -48,8 +49,7 @@ public class AnimalAttributeContent : BaseContent
 
     /// <summary>
     /// Column 1 is never read. Every cell must parse, and the row needs at least 23 cells, or this
-    /// throws. float.Parse with no culture argument follows the current culture's decimal
-    /// separator.
+    /// throws. Decimals are read with the invariant culture's point, whatever the system's culture.
     /// </summary>
     public override void FormatTxtData(List<string> rowData)
     {
@@ -57,25 +57,25 @@ public class AnimalAttributeContent : BaseContent
         // These columns are fixed by position, so a column added to the table must also shift the
         // indexes below.
         NameId = int.Parse(rowData[2]);
-        Size = float.Parse(rowData[3]);
-        Hp = float.Parse(rowData[4]);
-        Atk = float.Parse(rowData[5]);
-        WalkSpeed = float.Parse(rowData[6]);
-        RunSpeed = float.Parse(rowData[7]);
-        InjuredWalkSpeed = float.Parse(rowData[8]);
-        AuditorySensitivity = float.Parse(rowData[9]);
-        RecoveryAlertSpeed = float.Parse(rowData[10]);
-        EscapeRiseSpeed = float.Parse(rowData[11]);
-        ScareAddEscape = float.Parse(rowData[12]);
-        EscapeHp = float.Parse(rowData[13]);
-        InInJuryCoff = float.Parse(rowData[14]);
-        HornCoff = float.Parse(rowData[15]);
-        HeadCoff = float.Parse(rowData[16]);
-        EarCoff = float.Parse(rowData[17]);
-        EyeCoff = float.Parse(rowData[18]);
-        MouthCoff = float.Parse(rowData[19]);
-        NeckCoff = float.Parse(rowData[20]);
-        BodyCoff = float.Parse(rowData[21]);
-        LegCoff = float.Parse(rowData[22]);
+        Size = float.Parse(rowData[3], CultureInfo.InvariantCulture);
+        Hp = float.Parse(rowData[4], CultureInfo.InvariantCulture);
+        Atk = float.Parse(rowData[5], CultureInfo.InvariantCulture);
+        WalkSpeed = float.Parse(rowData[6], CultureInfo.InvariantCulture);
+        RunSpeed = float.Parse(rowData[7], CultureInfo.InvariantCulture);
+        InjuredWalkSpeed = float.Parse(rowData[8], CultureInfo.InvariantCulture);
+        AuditorySensitivity = float.Parse(rowData[9], CultureInfo.InvariantCulture);
+        RecoveryAlertSpeed = float.Parse(rowData[10], CultureInfo.InvariantCulture);
+        EscapeRiseSpeed = float.Parse(rowData[11], CultureInfo.InvariantCulture);
+        ScareAddEscape = float.Parse(rowData[12], CultureInfo.InvariantCulture);
+        EscapeHp = float.Parse(rowData[13], CultureInfo.InvariantCulture);
+        InInJuryCoff = float.Parse(rowData[14], CultureInfo.InvariantCulture);
+        HornCoff = float.Parse(rowData[15], CultureInfo.InvariantCulture);
+        HeadCoff = float.Parse(rowData[16], CultureInfo.InvariantCulture);
+        EarCoff = float.Parse(rowData[17], CultureInfo.InvariantCulture);
+        EyeCoff = float.Parse(rowData[18], CultureInfo.InvariantCulture);
+        MouthCoff = float.Parse(rowData[19], CultureInfo.InvariantCulture);
+        NeckCoff = float.Parse(rowData[20], CultureInfo.InvariantCulture);
+        BodyCoff = float.Parse(rowData[21], CultureInfo.InvariantCulture);
+        LegCoff = float.Parse(rowData[22], CultureInfo.InvariantCulture);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Parses table cells. Lists are comma separated, for example "100,200,300"; an empty cell is an
@@ -42,7 +43,7 @@ public static class ContentTools
         List<float> list = new List<float>();
         for (int i = 0; i < array.Length; i++)
         {
-            list.Add(float.Parse(array[i]));
+            list.Add(float.Parse(array[i], CultureInfo.InvariantCulture));
         }
         return list;
     }

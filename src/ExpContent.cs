@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 public class ExpContent : BaseContent
 {
@@ -10,6 +11,6 @@ public class ExpContent : BaseContent
     {
         base.FormatTxtData(rowData);
         // Unlike most tables, column 1 is read here, not skipped.
-        UpLvExp = float.Parse(rowData[1]);
+        UpLvExp = float.Parse(rowData[1], CultureInfo.InvariantCulture);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Stats stored as lists have one entry per gun level. Stats stored as single values apply at every
@@ -179,8 +180,8 @@ public class GunContent : BaseContent
         HaveSight = ContentTools.FormatStringToBool(rowData[15]);
         DefaultSightId = int.Parse(rowData[16]);
         CanEquipSight = ContentTools.FormatStringToBool(rowData[17]);
-        SightRecoverySpeed = float.Parse(rowData[18]);
-        WaggleExpandSpeed = float.Parse(rowData[19]);
+        SightRecoverySpeed = float.Parse(rowData[18], CultureInfo.InvariantCulture);
+        WaggleExpandSpeed = float.Parse(rowData[19], CultureInfo.InvariantCulture);
         // The length of each list sets the highest level its getter can serve. A list with 3
         // entries serves levels 1 to 3.
         WaggleMaxSightExpandList = ContentTools.FormatStringToFloatList(rowData[20]);
@@ -190,24 +191,24 @@ public class GunContent : BaseContent
         WaggleMaxSightExpandIn16XList = ContentTools.FormatStringToFloatList(rowData[24]);
         ShootExpandCoefIn16XList = ContentTools.FormatStringToFloatList(rowData[25]);
         MaxSightExpandIn16XList = ContentTools.FormatStringToFloatList(rowData[26]);
-        MaxUpliftAngle = float.Parse(rowData[27]);
-        UpliftLerpSpeed = float.Parse(rowData[28]);
-        UpliftRecoveryAcc = float.Parse(rowData[29]);
-        ShootUpliftAngle = float.Parse(rowData[30]);
+        MaxUpliftAngle = float.Parse(rowData[27], CultureInfo.InvariantCulture);
+        UpliftLerpSpeed = float.Parse(rowData[28], CultureInfo.InvariantCulture);
+        UpliftRecoveryAcc = float.Parse(rowData[29], CultureInfo.InvariantCulture);
+        ShootUpliftAngle = float.Parse(rowData[30], CultureInfo.InvariantCulture);
         ShakeLevel = int.Parse(rowData[31]);
-        ShakeTime = float.Parse(rowData[32]);
+        ShakeTime = float.Parse(rowData[32], CultureInfo.InvariantCulture);
         AutoOffsetRangeList = ContentTools.FormatStringToFloatList(rowData[33]);
         AutoOffsetAccList = ContentTools.FormatStringToFloatList(rowData[34]);
-        AutoOffsetIntervvalTime = float.Parse(rowData[35]);
+        AutoOffsetIntervvalTime = float.Parse(rowData[35], CultureInfo.InvariantCulture);
         MagazineCapacity = int.Parse(rowData[36]);
-        BulletSpeed = float.Parse(rowData[37]);
-        GunShot = float.Parse(rowData[38]);
+        BulletSpeed = float.Parse(rowData[37], CultureInfo.InvariantCulture);
+        GunShot = float.Parse(rowData[38], CultureInfo.InvariantCulture);
         // Lists may differ in length, so each stat can support a different top level.
         PowerList = ContentTools.FormatStringToFloatList(rowData[39]);
-        Noise = float.Parse(rowData[40]);
+        Noise = float.Parse(rowData[40], CultureInfo.InvariantCulture);
         ExhibitionAccurateList = ContentTools.FormatStringToFloatList(rowData[41]);
         ExhibitionStabilityList = ContentTools.FormatStringToFloatList(rowData[42]);
-        ExhibitionFiringRate = float.Parse(rowData[43]);
+        ExhibitionFiringRate = float.Parse(rowData[43], CultureInfo.InvariantCulture);
     }
 
     #region  具体属性

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class MuzzlePartsContent : BaseContent
 {
@@ -60,14 +61,14 @@ public class MuzzlePartsContent : BaseContent
         // The enum cast accepts any int without checking it.
         MuzzlePartsType = (MuzzlePartsType)int.Parse(rowData[6]);
         // The percentages are stored exactly as written in the table, with no scaling here.
-        PowerParmPercent = float.Parse(rowData[7]);
-        NoiceParmPercen = float.Parse(rowData[8]);
-        StabilityParmPercen = float.Parse(rowData[9]);
-        AccuracyParmPercen = float.Parse(rowData[10]);
+        PowerParmPercent = float.Parse(rowData[7], CultureInfo.InvariantCulture);
+        NoiceParmPercen = float.Parse(rowData[8], CultureInfo.InvariantCulture);
+        StabilityParmPercen = float.Parse(rowData[9], CultureInfo.InvariantCulture);
+        AccuracyParmPercen = float.Parse(rowData[10], CultureInfo.InvariantCulture);
         PrefabPath = rowData[11];
         TexturePath = rowData[12];
-        AudioPitch = float.Parse(rowData[13]);
-        AudioVolume = float.Parse(rowData[14]);
+        AudioPitch = float.Parse(rowData[13], CultureInfo.InvariantCulture);
+        AudioVolume = float.Parse(rowData[14], CultureInfo.InvariantCulture);
     }
 }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -20,6 +21,6 @@ public class RandomStoreContent : BaseContent
         Count = int.Parse(rowData[3]);
         CostMoney = int.Parse(rowData[4]);
         // Weight is parsed as a float here, while LootBoxReward parses its weight as an int.
-        Weight = float.Parse(rowData[5]);
+        Weight = float.Parse(rowData[5], CultureInfo.InvariantCulture);
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class SightingContent : BaseContent
 {
@@ -41,10 +42,10 @@ public class SightingContent : BaseContent
         // Needs Id, so base.FormatTxtData must run first.
         UnlockCondition = new SightingUnlcokCondition(rowData[4], Id);
         ShowInRoom = ContentTools.FormatStringToBool(rowData[5]);
-        MinEnlargementFactor = float.Parse(rowData[6]);
-        MaxEnlargementFactor = float.Parse(rowData[7]);
+        MinEnlargementFactor = float.Parse(rowData[6], CultureInfo.InvariantCulture);
+        MaxEnlargementFactor = float.Parse(rowData[7], CultureInfo.InvariantCulture);
         // This value is not checked against the min and max parsed above.
-        DefaultEnlargementFactor = float.Parse(rowData[8]);
+        DefaultEnlargementFactor = float.Parse(rowData[8], CultureInfo.InvariantCulture);
         PrefabPath = rowData[9];
         TexturePath = rowData[10];
     }

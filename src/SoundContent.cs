@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// 声音配置数据 
@@ -23,6 +24,6 @@ public class SoundContent : BaseContent
         IsPlayAwake = ContentTools.FormatStringToBool(rowData[4]);
         IsLoop = ContentTools.FormatStringToBool(rowData[5]);
         // This becomes the source's base volume. SetVolume later scales it by a percent.
-        Volume = float.Parse(rowData[6]);
+        Volume = float.Parse(rowData[6], CultureInfo.InvariantCulture);
     }
 }

@@ -72,9 +72,12 @@ public class HuntTests : GameTest
         string screen = Screen();
         Assert.Contains("UIRoot/GameDialog/HitInfo/TxtInfo \"鹿（目标）\"", screen);
         Assert.Contains("TxtProcess \"进度 0/1\"", screen);
+        deer.HaveKillShot = true;
+        Assert.True(deer.TriggerKillShot());
 
         Type(Fire, "wait 1.5");
         Assert.Equal(AnimalState.Die, deer.AnimalState);
+        Assert.False(deer.TriggerKillShot());
         Assert.True(deer.AnimController.IsPlaying(AnimalClipName.Die));
         CameraWin cameraWin = CameraManageer.Instance.CameraWin;
         Assert.True(cameraWin.gameObject.activeSelf);
@@ -168,6 +171,30 @@ public class HuntTests : GameTest
         float leg = 100f - body - deer.Attribute.CurHp;
         Assert.InRange(leg, 0.6f * 0.8f * power, 0.6f * power);
         Assert.Equal(AnimalState.Die, deer.AnimalState);
+        AssertNoErrors();
+    }
+
+    [Fact]
+    public void TheDeerWantsToEscapeBelowItsShareOfLife()
+    {
+        AnimalAi deer = EnterWithDeer();
+        deer.Attribute.CutHp(AnimalPartsType.Body, 85f);
+        Assert.False(deer.Attribute.WantEscape);
+        deer.Attribute.CutHp(AnimalPartsType.Body, 10f);
+        Assert.True(deer.Attribute.WantEscape);
+    }
+
+    [Fact]
+    public void ABearWithNoCharacterEntersAndTakesAShot()
+    {
+        AnimalAi bear = null;
+        Enter(level =>
+        {
+            bear = HuntLevel.Deer(level, "Bear", new Vector3(0f, 0f, 8f));
+            bear.AnimalType = AnimalType.Bear;
+        });
+        Shoot(bear, Tags.Body, 5f);
+        Assert.True(bear.Attribute.CurHp < 100f);
         AssertNoErrors();
     }
 

@@ -10,7 +10,17 @@ public class TablesTests : GameTest
     [Fact]
     public void EveryTableLoadsAtStartWithTheValuesOfItsFile()
     {
-        StartGame(6f);
+        // On a system whose culture writes decimals with a comma.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            StartGame(6f);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         AssertNoErrors();
         ContentManager c = ContentManager.Instance;
         Check("Gun", c.DicGunContents, 100301, "DefaultSightId", r => r.DefaultSightId);
@@ -24,7 +34,7 @@ public class TablesTests : GameTest
         Check("Exp", c.DicExpContents, 49, "UpLvExp", r => r.UpLvExp);
         Check("RandomStore", c.DicRandomStoreContents, 9, "CostMoney", r => r.CostMoney);
         Check("Sound", c.DicSoundContents, 1001003, "AudioPath", r => r.AudioPath);
-        Check("AnimalAttribute", c.DicAnimalAttributeContents, 101, "HeadCoff", r => r.HeadCoff);
+        Check("AnimalAttribute", c.DicAnimalAttributeContents, 101, "EscapeHp", r => r.EscapeHp);
         Assert.Equal(Row("Language", 1004001)[1], LanguageManager.Instance.GetValue(1004001));
     }
 
