@@ -89,9 +89,11 @@ public class Bullet : MonoBehaviour
 
         OpenFly();
 
-        // This delayed Dead is not tracked and cannot be cancelled.
-        TimerManager.Instance.AddDelayInvoke(2f, Dead);
+        // The handle is kept so OnDestroy can cancel the pending Dead.
+        _deadDelayHandle = TimerManager.Instance.AddDelayInvoke(2f, Dead);
     }
+
+    TimerManager.DelayHandleInstance _deadDelayHandle;
     void OpenFly()
     {
         _flying = true;
@@ -114,6 +116,17 @@ public class Bullet : MonoBehaviour
         if (RecyleHandle != null)
         {
             RecyleHandle();
+        }
+    }
+
+    /// <summary>
+    /// Cancels the pending Dead so the timer does not call into a destroyed object.
+    /// </summary>
+    private void OnDestroy()
+    {
+        if (_deadDelayHandle != null)
+        {
+            _deadDelayHandle.ClearHandle();
         }
     }
 }

@@ -89,8 +89,8 @@ public class CameraShoot : MonoBehaviour, ICamera {
                     _curOffsetMoveSpeed = Mathf.Clamp(_curOffsetMoveSpeed, 0f,MAX_OFFSET_SPEED);
                     var curUpX = UtilsTools.GetAngleTo180(transform.localEulerAngles.x);
                     var curUpY = UtilsTools.GetAngleTo180(transform.localEulerAngles.y);
-                    curUpX = Mathf.Lerp(curUpX, _nextOffsetRotation.x, Time.fixedDeltaTime * _autoOffsetAcc);
-                    curUpY = Mathf.Lerp(curUpY, _nextOffsetRotation.y, Time.fixedDeltaTime * _autoOffsetAcc);
+                    curUpX = Mathf.Lerp(curUpX, _nextOffsetRotation.x, Time.fixedDeltaTime * _curOffsetMoveSpeed);
+                    curUpY = Mathf.Lerp(curUpY, _nextOffsetRotation.y, Time.fixedDeltaTime * _curOffsetMoveSpeed);
                     transform.localEulerAngles = new Vector3(curUpX, curUpY, transform.localEulerAngles.z);
                 }
                 break;
@@ -120,9 +120,9 @@ public class CameraShoot : MonoBehaviour, ICamera {
     }
 
     private void LateUpdate() {
-        // The FOV lerp is skipped while the camera is disabled or in FrontSight view, so the view
-        // field freezes there.
-        if (_camera.enabled == false || CurGunViewType == GunViewType.FrontSight)
+        // The FOV lerp is skipped while the camera is disabled, so the view field freezes there; in
+        // FrontSight view it eases back to the normal view field.
+        if (_camera.enabled == false)
             return;
         Camera.fieldOfView = Mathf.Lerp(Camera.fieldOfView, _aimViewField, Time.deltaTime * LERP_TO_CHANGE_VIEW_SPEED);
     }
@@ -134,6 +134,10 @@ public class CameraShoot : MonoBehaviour, ICamera {
         _aimViewField = NORMAL_VIEW_FIELD;
         ///监听 事件
         BaseSinglton<PlayerData>.Instance.OnGunViewTypeChangeEvent += OnChangeGunViewType;
+    }
+
+    private void OnDestroy() {
+        BaseSinglton<PlayerData>.Instance.OnGunViewTypeChangeEvent -= OnChangeGunViewType;
     }
 
   

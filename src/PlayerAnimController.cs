@@ -125,6 +125,11 @@ public abstract class PlayerAnimController : MonoBehaviour ,IPlayerAnimControlle
                 FxControlManager.Instance.PlayFx(1002, HitTargetInfo.RayHitInfo.point);
                 return;
             }
+            if (HitTargetInfo.HitTag == "Eye")
+            {
+                FxControlManager.Instance.PlayFx(1002, HitTargetInfo.RayHitInfo.point);
+                return;
+            }
             if (HitTargetInfo.HitTag == "Neck")
             {
                 FxControlManager.Instance.PlayFx(1002, HitTargetInfo.RayHitInfo.point);

@@ -7,11 +7,10 @@ public class PlayerBuilder
     /// </summary>
     public void BuildPlayer(GenericPoint genericPoint, int gunId)
     {
-        // The save data is looked up by the gunId parameter, while the content and the character
-        // both use PlayerData.CurGunId.
+        // The save data, the content and the character are all looked up by the gunId parameter.
         GunData gunData = SaveDataManager.Instance.FindGunData(gunId);
-        GunContent gunContent = UtilsTools.FindGunContent(PlayerData.Instance.CurGunId);
-        CharacterData characterData = CreateCharacter(PlayerData.Instance.CurGunId);
+        GunContent gunContent = UtilsTools.FindGunContent(gunId);
+        CharacterData characterData = CreateCharacter(gunId);
         characterData.GunSkin.SetSkin(gunContent.GunTexturePath);
 
         if (gunData.HaveEuipSight)

@@ -180,11 +180,12 @@ public class PlayerController : MonoBehaviour
             finalEuler = new Vector3(xAngle, finalEuler.y, finalEuler.z);
         }
 
-        // Yaw is clamped only when the current area sets a limit; the limits are in the same -180
-        // to 180 form.
+        // Yaw is clamped only when the current area sets a limit; it is read within half a turn of
+        // the limits' middle, so limits that pass 180 compare correctly.
         if (this.HaveRotaLimit)
         {
-            float yAngle = UtilsTools.GetAngleTo180(eulerAngle.y);
+            float yMiddle = (this.RotaMinLimit + this.RotaMaxLimit) / 2;
+            float yAngle = yMiddle + UtilsTools.GetAngleTo180(eulerAngle.y - yMiddle);
             if (yAngle > this.RotaMaxLimit)
             {
                 yAngle = this.RotaMaxLimit;
@@ -303,12 +304,11 @@ public class PlayerController : MonoBehaviour
         this.LeftMoveDirTarget = genericPoint.LeftEdge;
         this.RightMoveDirTarget = genericPoint.RightEdge;
         this.HaveRotaLimit = genericPoint.HaveRotaLimit;
-        // Yaw limits are centred on the area point's facing, plus or minus its maximum angle, then
-        // mapped to -180 to 180.
+        // Yaw limits are centred on the area point's facing, plus or minus its maximum angle; the
+        // min is mapped to -180 to 180 and the max kept above it, so the max may pass 180.
         this.RotaMinLimit = genericPoint.transform.eulerAngles.y-genericPoint.MaxRotaAngle;
         this.RotaMinLimit = UtilsTools.GetAngleTo180(this.RotaMinLimit);
-        this.RotaMaxLimit = genericPoint.transform.eulerAngles.y + genericPoint.MaxRotaAngle;
-        this.RotaMaxLimit = UtilsTools.GetAngleTo180(this.RotaMaxLimit);
+        this.RotaMaxLimit = this.RotaMinLimit + genericPoint.MaxRotaAngle * 2;
     }
 
     //编辑器部分

@@ -60,6 +60,14 @@ public class PlayTests : GameTest
     }
 
     [Fact]
+    public void ThePlayerIsBuiltForTheGunItIsGiven()
+    {
+        EnterTestLevel(100101);
+        new PlayerBuilder().BuildPlayer(PlayerData.Instance.LevelAssetData.GenericPoint, 100301);
+        Assert.Equal("Player_M24(Clone)", Player.name);
+    }
+
+    [Fact]
     public void AShotUsesARoundAndAnEmptyMagazineReloadsInsteadOfFiring()
     {
         EnterTestLevel(100101);
@@ -126,6 +134,9 @@ public class PlayTests : GameTest
         Type("wait 2");
         Assert.Contains(ZOOM + "4.00倍\"", Screen());
         Assert.Equal(60f / 4f, CameraManageer.Instance.CameraShoot.Camera.fieldOfView, 1);
+
+        Type("tap " + SIGHTING, "wait 2");
+        Assert.Equal(60f, CameraManageer.Instance.CameraShoot.Camera.fieldOfView, 1);
     }
 
     [Fact]
@@ -138,6 +149,19 @@ public class PlayTests : GameTest
         Assert.Equal(45f, UtilsTools.GetAngleTo180(Player.eulerAngles.x), 1);
         Type("drag " + VIEW + " 3000 0", "wait 1");
         Assert.Equal(70f, UtilsTools.GetAngleTo180(Player.eulerAngles.y), 1);
+    }
+
+    [Fact]
+    public void YawLimitsThatPass180StillHoldTheView()
+    {
+        StartGame(6f);
+        TestLevel.Register(100301, level => level.LevelAssetData.GenericPoint.transform.rotation = Quaternion.Euler(0f, 150f, 0f));
+        TestLevel.Enter();
+        Assert.Equal(150f, Player.eulerAngles.y, 1);
+        Type("drag " + VIEW + " 3000 0", "wait 1");
+        Assert.Equal(-140f, UtilsTools.GetAngleTo180(Player.eulerAngles.y), 1);
+        Type("drag " + VIEW + " -6000 0", "wait 1");
+        Assert.Equal(80f, Player.eulerAngles.y, 1);
     }
 
     [Fact]
