@@ -6,7 +6,7 @@ using UnityEngine;
  * 
  */
 
-[SerializeField]
+[System.Serializable]
 public abstract class BasePoolObj : IPoolObj
 {
     protected GameObject _obj;

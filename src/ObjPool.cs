@@ -7,7 +7,7 @@ using System.Collections.Generic;
  * 
  */
 
-[SerializeField]
+[System.Serializable]
 public class ObjPool<T> where T : BasePoolObj, new()
 {
     [Header("预制体")]

@@ -134,7 +134,6 @@ public class PlayerData : BaseSinglton<PlayerData>
     /// <summary>
     /// 枪支数据信息
     /// </summary>
-    [SerializeField]
     public GunInfo GunInfo
     {
         get { return _gunInfo; }

@@ -160,13 +160,13 @@ public class SaveDataManager
         return null;
     }
     /// <summary>
-    /// Upgrades one version per call and then recurses, so a Version0 save passes through 10, 11,
-    /// 12 and 13 in order. The recursion stops once localVersion equals Version. A version with no
-    /// next step leaves newData null and localV at VersionNone.
+    /// Upgrades one version per call and then recurses, so a Version0 save reaches 10. The
+    /// recursion stops once localVersion reaches Version, or is past it (a newer type derives from
+    /// Version10). A version with no next step leaves newData null and stops at VersionNone.
     /// </summary>
     object UpdateDataFrom(object data, SaveDataVersion localVersion)
     {
-        if (localVersion == Version)
+        if (localVersion >= Version || localVersion == SaveDataVersion.VersionNone)
         {
             return data;
         }
@@ -963,9 +963,8 @@ public class SaveDataManager
     }
     /// <summary>
     /// Levels up one step per recursion and carries the overflow along. For example, at 80 of 100
-    /// exp, adding 50 gives a level-up with 30 carried over. The normal path does not save; saving
-    /// happens only through SetExp or AddPlayerLv, and leftover exp is dropped once the level cap
-    /// is reached.
+    /// exp, adding 50 gives a level-up with 30 carried over. Each path saves, and leftover exp is
+    /// dropped once the level cap is reached.
     /// </summary>
     public void AddExp(float value)
     {
@@ -987,6 +986,7 @@ public class SaveDataManager
             {
                 OnExpChangeEvent();
             }
+            SaveData();
         }
     }
     bool CheckUpLv(float exp, out float extraExp)

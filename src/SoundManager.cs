@@ -202,6 +202,7 @@ public class SoundManager : MonoBehaviour
         if (AudioListenerObj.transform.parent == camera.transform)
         {
             AudioListenerObj.transform.SetParent(null);
+            DontDestroyOnLoad(AudioListenerObj);
         }
     }
 }

@@ -80,6 +80,16 @@ public class PlayTests : GameTest
     }
 
     [Fact]
+    public void AMuzzleFlashThatEndedIsReusedAtAWorldPositionUnderTheEffectsManager()
+    {
+        EnterTestLevel(100101);
+        Type("tap " + SHOOT, "wait 0.5");
+        FxObject flash = FxControlManager.Instance.PlayFx(1001, new Vector3(5f, 0f, 0f));
+        Assert.Same(FxControlManager.Instance.transform, flash.transform.parent);
+        Assert.Equal(new Vector3(5f, 0f, 0f), flash.transform.position);
+    }
+
+    [Fact]
     public void ABoltActionGunRefusesASecondShotUntilTheBoltIsBack()
     {
         EnterTestLevel(100301);

@@ -31,16 +31,20 @@ public class SaveTests : GameTest
         AssertNoErrors();
     }
 
+    private static void WriteSave(DataVersion0.SaveDataContent data, SaveDataVersion version)
+    {
+        data.InitDataContent();
+        data.BuildDataTime = new DateTime(2020, 1, 2);
+        byte[] bytes = AesEncryptTools.AesEncrypt(DatFileTools.Object2Bytes(data), SaveDataManager.AES_KEY, SaveDataManager.AES_IV);
+        DatFileTools.SaveToDat(SaveDataManager.PATH_DATA, bytes);
+        PlayerPrefs.SetInt(SaveDataManager.SaveDataVersionKeyOfPlayerPrefs, (int)version);
+        PlayerPrefs.Save();
+    }
+
     [Fact]
     public void AVersion0SaveIsMovedForwardToVersion10()
     {
-        DataVersion0.SaveDataContent old = new DataVersion0.SaveDataContent();
-        old.InitDataContent();
-        old.BuildDataTime = new DateTime(2020, 1, 2);
-        byte[] bytes = AesEncryptTools.AesEncrypt(DatFileTools.Object2Bytes(old), SaveDataManager.AES_KEY, SaveDataManager.AES_IV);
-        DatFileTools.SaveToDat(SaveDataManager.PATH_DATA, bytes);
-        PlayerPrefs.SetInt(SaveDataManager.SaveDataVersionKeyOfPlayerPrefs, 0);
-        PlayerPrefs.Save();
+        WriteSave(new DataVersion0.SaveDataContent(), SaveDataVersion.Version0);
 
         NewWorld();
         Assert.Equal(new DateTime(2020, 1, 2), Save.FirstLoginTime);
@@ -53,6 +57,17 @@ public class SaveTests : GameTest
         Assert.IsType<DataVersion10.SaveDataContent>(Save.Data);
         Assert.Equal(new DateTime(2020, 1, 2), Save.FirstLoginTime);
         Assert.Contains(Log, line => line.Contains("存档版本一致"));
+    }
+
+    [Fact]
+    public void ASaveNewerThanVersion10IsReadAsItIs()
+    {
+        WriteSave(new DataVersion13.SaveDataContent(), SaveDataVersion.Version13);
+
+        NewWorld();
+        Assert.IsType<DataVersion13.SaveDataContent>(Save.Data);
+        Assert.Equal(new DateTime(2020, 1, 2), Save.FirstLoginTime);
+        Assert.Equal(10, PlayerPrefs.GetInt(SaveDataManager.SaveDataVersionKeyOfPlayerPrefs));
     }
 
     [Fact]
