@@ -21,6 +21,7 @@ public class AutoPopUpAdInMain : BaseSinglton<AutoPopUpAdInMain>
         }
 
         NextPopTime = 0;
+        _lastTIme = Time.realtimeSinceStartup;
     }
 
     public override void Build()

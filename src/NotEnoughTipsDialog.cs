@@ -83,6 +83,7 @@ public class NotEnoughTipsDialog : BaseDialog<NotEnoughTipsDialog>
         if (LorroFenAdManager.Instance.HaveIncentiveVideo("main"))
         {
             _btnVideo.gameObject.SetActive(true);
+            _btnVideo.interactable = true;
         }
         else
         {
@@ -228,7 +229,7 @@ public class NotEnoughTipsDialog : BaseDialog<NotEnoughTipsDialog>
                     {
                         _videoClickHandle();
                     }
-                    // Disabled after the reward is granted; this dialog never turns it back on.
+                    // Disabled after the reward is granted; the next CheckVideoBtn turns it back on.
                     _btnVideo.interactable = false;                    
                     HideByAnim();
                 });

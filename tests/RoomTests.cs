@@ -91,6 +91,17 @@ public class RoomTests : GameTest
     }
 
     [Fact]
+    public void TheUpgradeDialogShowsTheGunsNameAndItsSuffixApart()
+    {
+        StartGame(6);
+        OpenRoom("tap " + BUTTONS + "BtnUpgrade");
+        string screen = Screen();
+        Assert.Contains(UPGRADE + "Content/ItemInfo/TxtName \"M24\"", screen);
+        Assert.Contains(UPGRADE + "Content/ItemInfo/TxtStyle \"狙击步枪\"", screen);
+        AssertNoErrors();
+    }
+
+    [Fact]
     public void UnlockWithTooLittleMoneyOrTooFewFragmentsChangesNothing()
     {
         StartGame(6);
