@@ -75,7 +75,7 @@ public class TestModeDialog : BaseDialog<TestModeDialog>
         {
             // Money is cleared by writing item 1001001 directly, so this id must stay in step with
             // what AddMoney updates.
-            SaveDataManager.Instance.SetItem(1001001,0);
+            SaveDataManager.Instance.SetItem(SpecialItemId.Money,0);
             BaseDialog<InformDialog>.Instance.ShowInformOnly("清空金钱！");
         }
         else if (btn == _btnAddEnergy)
@@ -87,7 +87,7 @@ public class TestModeDialog : BaseDialog<TestModeDialog>
         {
             // Energy is cleared through item 1001002, the same way money is cleared through its
             // item id.
-            SaveDataManager.Instance.SetItem(1001002,0);
+            SaveDataManager.Instance.SetItem(SpecialItemId.Enery,0);
             BaseDialog<InformDialog>.Instance.ShowInformOnly("清空能量！");
         }
         else if (btn == _btnAddPlayerLv)
@@ -101,18 +101,18 @@ public class TestModeDialog : BaseDialog<TestModeDialog>
         {
             // The basic and special boxes are items 3001001 and 3001002; the clear branch below
             // must list the same ids.
-            SaveDataManager.Instance.AddItem(3001001,1);
+            SaveDataManager.Instance.AddItem(SpecialItemId.BasicLootBox,1);
             BaseDialog<InformDialog>.Instance.ShowInformOnly("+1普通补给箱！");
         }
         else if (btn == _btnAddLootBoxSpecial)
         {
-            SaveDataManager.Instance.AddItem(3001002, 1);
+            SaveDataManager.Instance.AddItem(SpecialItemId.SuperiorLootBox, 1);
             BaseDialog<InformDialog>.Instance.ShowInformOnly("+1高级补给箱！");
         }
         else if (btn == _btnClearLootBox)
         {
-            SaveDataManager.Instance.SetItem(3001001,0);
-            SaveDataManager.Instance.SetItem(3001002, 0);
+            SaveDataManager.Instance.SetItem(SpecialItemId.BasicLootBox,0);
+            SaveDataManager.Instance.SetItem(SpecialItemId.SuperiorLootBox, 0);
             BaseDialog<InformDialog>.Instance.ShowInformOnly("补给箱清空！");
         }
 
