@@ -78,7 +78,7 @@ public class ObjPool<T> where T : BasePoolObj, new()
 
     protected virtual T New()
     {
-        GameObject newObj = GameObject.Instantiate(Prefab) as GameObject;
+        GameObject newObj = GameObject.Instantiate(Prefab);
         // New instances stay inactive and are already marked used; the caller activates them.
         newObj.SetActive(false);
         newObj.transform.SetParent(PoolTran);
