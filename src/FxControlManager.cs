@@ -68,8 +68,7 @@ public class FxControlManager : MonoBehaviour
         {
             if (!_dicFxObjects.ContainsKey(id))
             {
-                List<FxObject> temp = new List<FxObject>();
-                _dicFxObjects.Add(id, temp);
+                _dicFxObjects.Add(id, new List<FxObject>());
             }
 
             if (_dicFxObjects[id].Count < FindContent(id).MaxCount)
@@ -102,8 +101,7 @@ public class FxControlManager : MonoBehaviour
     {
         if (!_dicFxObjects.ContainsKey(id))
         {
-            List<FxObject> temp = new List<FxObject>();
-            _dicFxObjects.Add(id, temp);
+            _dicFxObjects.Add(id, new List<FxObject>());
         }
 
         for (int i = 0; i < _dicFxObjects[id].Count; i++)

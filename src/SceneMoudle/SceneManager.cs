@@ -73,9 +73,7 @@ namespace SceneMoudle
         public AsyncOperation LoadSceneAsync(string nextSceneName)
         {
 
-            AsyncOperation asy = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(nextSceneName);
-
-            return asy;
+            return UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(nextSceneName);
         }
 
         /// <summary>
