@@ -894,7 +894,7 @@ public class SaveDataManager
             // kept. For example, a start at T with 2 periods gives T+1200. The cast to int caps
             // this at the int range of the timestamp.
             int timeStamp = (int)UtilsTools.ConvertDateTimeToTimeStamp(lastRecoveryTime) + recoveryCount * EnergyRecoverySeconds;
-            lastRecoveryTime = UtilsTools.TimeSpanToDateTime(timeStamp);
+            lastRecoveryTime = UtilsTools.TimeStampToDateTime(timeStamp);
             Data.LastRecoveryEnergyTime = lastRecoveryTime;
             SaveData();
         }

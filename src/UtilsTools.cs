@@ -124,7 +124,7 @@ public static class UtilsTools
     }
 
     /// <summary>
-    /// Whole seconds from the epoch to a local time; TimeSpanToDateTime turns it back.
+    /// Whole seconds from the epoch to a local time; TimeStampToDateTime turns it back.
     /// </summary>
     public static long ConvertDateTimeToTimeStamp(DateTime time)
     {
@@ -134,7 +134,7 @@ public static class UtilsTools
     /// <summary>
     /// Local time of a timestamp made by ConvertDateTimeToTimeStamp.
     /// </summary>
-    public static DateTime TimeSpanToDateTime(int timeStamp)
+    public static DateTime TimeStampToDateTime(int timeStamp)
     {
         return _timeStampStart.AddSeconds(timeStamp);
     }
