@@ -36,7 +36,7 @@ public class TestCube : MonoBehaviour
         _anim.Play(ANIM_NAME1);
     }
 
-    static AnimationEventLoader.EventHandle ff;
+    static AnimationEventLoader.EventHandle _eventHandle;
 
     #region 测试替换clip播放
     void FixedUpdate()

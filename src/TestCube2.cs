@@ -34,7 +34,7 @@ public class TestCube2 : MonoBehaviour
         });
     }
 
-    static AnimatorEventLoader.EventHandle fh;
+    static AnimatorEventLoader.EventHandle _eventHandle;
 
     void Update()
     {

@@ -28,7 +28,7 @@ public class TestResoureceLoad : MonoBehaviour
     void CompleteLoad(UnityEngine.Object asset)
     {
         Debug.Log("完成加载");
-        GameObject player = GameObject.Instantiate(asset as GameObject);
+        GameObject.Instantiate(asset as GameObject);
     }
 
     void InCompleteLoad(GameObject asset)
@@ -44,12 +44,12 @@ public class TestResoureceLoad : MonoBehaviour
     {
         // The logged path differs from the one requested on the next line.
         Debug.Log(PathURL + "/Resources/Test/Gun_Test.prefab");
-        WWW ww = new WWW(PathURL + "Gun_Test");
-        while (!ww.isDone)
+        WWW www = new WWW(PathURL + "Gun_Test");
+        while (!www.isDone)
         {
             yield return null;
         }
-        Debug.Log(ww.bytes.Length);
+        Debug.Log(www.bytes.Length);
         yield return null;
     }
 }

@@ -19,12 +19,12 @@ public class TestUI : MonoBehaviour
         {
             // Key D shows the parts dialog with three rewards, each built as an id and a count.
             List<DropReward> dropRewards = new List<DropReward>();
-            DropReward db = new DropReward(2001004, 3);
-            dropRewards.Add(db);
-            db = new DropReward(2101003, 2);
-            dropRewards.Add(db);
-            db = new DropReward(2201001, 5);
-            dropRewards.Add(db);
+            DropReward dropReward = new DropReward(2001004, 3);
+            dropRewards.Add(dropReward);
+            dropReward = new DropReward(2101003, 2);
+            dropRewards.Add(dropReward);
+            dropReward = new DropReward(2201001, 5);
+            dropRewards.Add(dropReward);
             BaseDialog<GetPartsDialog>.Instance.ShowGetParts(dropRewards);
 
         }
