@@ -80,10 +80,10 @@ public class PauseDialog : BaseDialog<PauseDialog>
         _txtBtnGiveUp.text = LanguageManager.Instance.GetValue(1019002);
         _txtBtnRestart.text = LanguageManager.Instance.GetValue(1019003);
         _txtBtnResume.text = LanguageManager.Instance.GetValue(1019004);
-        int levelId;
-        // Restart is disabled rather than hidden when the level cannot be restarted; the level id
+        int costEnergy;
+        // Restart is disabled rather than hidden when the level cannot be restarted; the cost
         // is not needed here.
-        if (LevelManager.Instance.CanRestartLevel(out levelId))
+        if (LevelManager.Instance.CanRestartLevel(out costEnergy))
         {
             _btnReStart.interactable = true;
         }
@@ -120,11 +120,11 @@ public class PauseDialog : BaseDialog<PauseDialog>
         else if (btn == _btnReStart)
         {
             UISounds.Instance.PlaySound(UISounds.UISoundType.BtnClick1);
-            int livelV;
-            // Checked again on click, and the level value returned fills the confirmation text.
-            if (LevelManager.Instance.CanRestartLevel(out livelV))
+            int costEnergy;
+            // Checked again on click, and the energy cost returned fills the confirmation text.
+            if (LevelManager.Instance.CanRestartLevel(out costEnergy))
             {
-                string str = LanguageManager.Instance.GetValueToFormat(1017004, livelV.ToString());
+                string str = LanguageManager.Instance.GetValueToFormat(1017004, costEnergy.ToString());
                 MakeSureDialog.Instance.ShowTips(str, delegate ()
                 {
                     // The out animation runs on unscaled time, so it starts before play resumes.
