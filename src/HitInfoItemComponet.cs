@@ -88,9 +88,9 @@ public class HitInfoItemComponet : BaseComponet
 
         // The hit point goes to screen space through the shooting camera, then back through the UI
         // camera, so the label sits over the hit.
-        Vector3 s = BaseSinglton<CameraManageer>.Instance.CameraShoot.Camera.WorldToScreenPoint(hitPos);
-        Vector3 n = UIManager.Instance.UiCamera.ScreenToWorldPoint(s);
-        _txtHitInfo.transform.position = n;
+        Vector3 screenPos = BaseSinglton<CameraManageer>.Instance.CameraShoot.Camera.WorldToScreenPoint(hitPos);
+        Vector3 uiPos = UIManager.Instance.UiCamera.ScreenToWorldPoint(screenPos);
+        _txtHitInfo.transform.position = uiPos;
 
         OpenDropEffect();
 
