@@ -163,11 +163,11 @@ public class UiShootTarget : MonoBehaviour
             ShowInfo();
             if (target != CacheTarget)
             {
-                PartsCollider temp = target.GetComponent<PartsCollider>();
+                PartsCollider partsCollider = target.GetComponent<PartsCollider>();
 
-                if (temp != null)
+                if (partsCollider != null)
                 {
-                    ChangeAnimalTarget(temp.AnimalAi);
+                    ChangeAnimalTarget(partsCollider.AnimalAi);
                     // If the part has no PartsCollider, _animalAi may still be null or belong to
                     // an earlier animal, so the name comes from that.
                     _txtTarget.text = _animalAi.Description();
