@@ -116,8 +116,7 @@ public class HpBarItemComponet : BaseComponet
         {
             t = 1f;
         }
-        float v = Mathf.Lerp(_lastHpPer, _curHpPer, t);
-        _imgHpLerp.fillAmount = v;
+        _imgHpLerp.fillAmount = Mathf.Lerp(_lastHpPer, _curHpPer, t);
         if(t>=1f)
         {
             _lerpTime += Time.deltaTime;
@@ -126,8 +125,7 @@ public class HpBarItemComponet : BaseComponet
             {
                 t1 = 1f;
             }
-            float v1 = Mathf.Lerp(ALPHA_VALUE, 0, t1);
-            _canvasGroup.alpha = v1;
+            _canvasGroup.alpha = Mathf.Lerp(ALPHA_VALUE, 0, t1);
             if(t1>=1f)
             {
                 CompleteEffect();
