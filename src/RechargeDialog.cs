@@ -12,9 +12,9 @@ public class RechargeDialog : BaseDialog<RechargeDialog>
 
     private Text _txtTitle;
     private Text _txtMoneyPartsTitle;
-    private Text _txtOffers1;
+    private Text _txtMoneyOffers;
     private Text _txtEnergyPartsTitle;
-    private Text _txtOffers2;
+    private Text _txtEnergyOffers;
     private Text _txtTips;
     private MultiImageButton _btnClose;
     private Animation _anim;
@@ -31,9 +31,9 @@ public class RechargeDialog : BaseDialog<RechargeDialog>
 
         _txtTitle = PanelTran.Find("Window/TxtTitle").GetComponent<Text>();
         _txtMoneyPartsTitle = PanelTran.Find("Window/Content/MoneyRecharge/TxtTitle").GetComponent<Text>();
-        _txtOffers1 = PanelTran.Find("Window/Content/MoneyRecharge/Tag/TxtBth").GetComponent<Text>();
+        _txtMoneyOffers = PanelTran.Find("Window/Content/MoneyRecharge/Tag/TxtBth").GetComponent<Text>();
         _txtEnergyPartsTitle = PanelTran.Find("Window/Content/EnergyRecharge/TxtTitle").GetComponent<Text>();
-        _txtOffers2 = PanelTran.Find("Window/Content/EnergyRecharge/Tag/TxtBth").GetComponent<Text>();
+        _txtEnergyOffers = PanelTran.Find("Window/Content/EnergyRecharge/Tag/TxtBth").GetComponent<Text>();
         _txtTips = PanelTran.Find("Window/Content/TxtInfo").GetComponent<Text>();
         _btnClose = PanelTran.Find("Window/BthClose").GetComponent<MultiImageButton>();
         _anim = PanelTran.GetComponent<Animation>();
@@ -72,8 +72,8 @@ public class RechargeDialog : BaseDialog<RechargeDialog>
         base.AfterShow();
 
         _txtTitle.text = LanguageManager.Instance.GetValue(1016001);
-        _txtOffers1.text = LanguageManager.Instance.GetValue(1016002);
-        _txtOffers2.text = LanguageManager.Instance.GetValue(1016002);
+        _txtMoneyOffers.text = LanguageManager.Instance.GetValue(1016002);
+        _txtEnergyOffers.text = LanguageManager.Instance.GetValue(1016002);
         _txtTips.text = LanguageManager.Instance.GetValue(1016003);
 
         RefreshAdInfo();
