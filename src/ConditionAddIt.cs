@@ -28,11 +28,11 @@ public class ConditionAddIt : MonoBehaviour
     /// </summary>
     public static ConditionAddIt BuildBind(GameObject obj, AdditType additType,ConditionAsset asset)
     {
-        var lee = obj.GetComponent<ConditionAddIt>();
-        if (lee != null) return lee;
-        lee = obj.AddComponent<ConditionAddIt>();
-        lee.Init(additType,asset);
-        return lee;
+        var addIt = obj.GetComponent<ConditionAddIt>();
+        if (addIt != null) return addIt;
+        addIt = obj.AddComponent<ConditionAddIt>();
+        addIt.Init(additType,asset);
+        return addIt;
     }
     private void Init(AdditType additType, ConditionAsset conditionAsset)
     {

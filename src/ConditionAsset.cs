@@ -39,11 +39,11 @@ public class ConditionAsset : MonoBehaviour
     /// </summary>
     public static ConditionAsset BuildBind(GameObject obj, LevelDecision levelDecision)
     {
-        var lee = obj.GetComponent<ConditionAsset>();
-        if (lee != null) return lee;
-        lee = obj.AddComponent<ConditionAsset>();
-        lee.Init(levelDecision);
-        return lee;
+        var asset = obj.GetComponent<ConditionAsset>();
+        if (asset != null) return asset;
+        asset = obj.AddComponent<ConditionAsset>();
+        asset.Init(levelDecision);
+        return asset;
     }
     private void Init(LevelDecision levelDecision)
     {

@@ -20,11 +20,11 @@ public class PartsCollider : MonoBehaviour {
     /// Returns the existing component if there is one, so repeated calls never add duplicates.
     /// </summary>
     public static PartsCollider BuildBind(GameObject obj) {
-        var fireParticle = obj.GetComponent<PartsCollider>();
-        if (fireParticle != null)
-            return fireParticle;
-        fireParticle = obj.AddComponent<PartsCollider>();
-        return fireParticle;
+        var partsCollider = obj.GetComponent<PartsCollider>();
+        if (partsCollider != null)
+            return partsCollider;
+        partsCollider = obj.AddComponent<PartsCollider>();
+        return partsCollider;
     }
 
     public void InitSet() {
