@@ -118,7 +118,7 @@ public class ConditionAddIt : MonoBehaviour
     public void AddConditionToList(LevelDecisionConditionType conditionType)
     {
 
-        LevelDecisionCondition go = null;
+        LevelDecisionCondition condition = null;
         GameObject obj = null;
         switch (CurAdditType)
         {
@@ -134,37 +134,37 @@ public class ConditionAddIt : MonoBehaviour
                 obj = ConditionAsset.WinConditions;
                 break;
         }
-        // A condition type with no case leaves go null, so nothing is added or registered.
+        // A condition type with no case leaves condition null, so nothing is added or registered.
         switch (conditionType)
         {
             case LevelDecisionConditionType.PlayerDie:
-                go = obj.AddComponent<ConditionForPlayerDie>();
+                condition = obj.AddComponent<ConditionForPlayerDie>();
                 break;
             case LevelDecisionConditionType.AnimalBeHit:
-                go = obj.AddComponent<ConditionForAnimalBeHit>();
+                condition = obj.AddComponent<ConditionForAnimalBeHit>();
                 break;
             case LevelDecisionConditionType.AnimalDie:
-                go = obj.AddComponent<ConditionForAnimalDie>();
+                condition = obj.AddComponent<ConditionForAnimalDie>();
                 break;
             case LevelDecisionConditionType.AnimalEscape:
-                go = obj.AddComponent<ConditionForAnimalEscape>();
+                condition = obj.AddComponent<ConditionForAnimalEscape>();
                 break;
             case LevelDecisionConditionType.AnimalHurt:
-                go = obj.AddComponent<ConditionForAnimalHurt>();
+                condition = obj.AddComponent<ConditionForAnimalHurt>();
                 break;
             case LevelDecisionConditionType.AnimalScare:
-                go = obj.AddComponent<ConditionForAnimalScare>();
+                condition = obj.AddComponent<ConditionForAnimalScare>();
                 break;
         }
-        if (go != null)
+        if (condition != null)
         {
             switch (CurAdditType)
             {
                 case AdditType.WinCondition:
-                    ConditionAsset.LevelDecision.WinConditionList.Add(go);
+                    ConditionAsset.LevelDecision.WinConditionList.Add(condition);
                     break;
                 case AdditType.LossCondition:
-                    ConditionAsset.LevelDecision.LossConditionList.Add(go);
+                    ConditionAsset.LevelDecision.LossConditionList.Add(condition);
                     break;
             }
         }
