@@ -29,7 +29,7 @@ public class HoverArea : MonoBehaviour
     /// 加载徘徊点
     /// </summary>
     [Button("初始化徘徊点", ButtonSizes.Large)]
-    public void LoadGrassPoint()
+    public void LoadHoverPoint()
     {
         Debug.Log("加载徘徊点....");
         // Same rebuild as for grass: direct children only, each renamed HoverPoint.
@@ -67,9 +67,9 @@ public class HoverArea : MonoBehaviour
             }
             if (!rayHaveMountain)
             {
-                GameObject grass = HoverPointList[i].gameObject;
+                GameObject hoverPoint = HoverPointList[i].gameObject;
                 HoverPointList.RemoveAt(i);
-                DestroyImmediate(grass);
+                DestroyImmediate(hoverPoint);
             }
         }
         Debug.Log("徘徊点定位完毕!");
