@@ -39,10 +39,10 @@ public class GrassArea : MonoBehaviour
         grassPos = Vector3.zero;
         if (HaveGrass)
         {
-            int solt = Random.Range(0, GrassList.Count);
+            int index = Random.Range(0, GrassList.Count);
             // The offset is horizontal only, so the result keeps the point's height and is not
             // snapped to the ground again.
-            grassPos = GrassList[solt].position + new Vector3(RandomOffset, 0, RandomOffset);
+            grassPos = GrassList[index].position + new Vector3(RandomOffset, 0, RandomOffset);
             return true;
         }
         return false;
