@@ -108,6 +108,6 @@ public class AnimalMonitor : BaseSinglton<AnimalMonitor>
 
         // Divides by 100, matching ALERT_FULL_VALUE, to give 0 to 1. It returns 0 when there are
         // no animals.
-        return value / 100;
+        return value / AnimalAttribute.ALERT_FULL_VALUE;
     }
 }

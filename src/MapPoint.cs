@@ -57,8 +57,8 @@ public class MapPoint : MonoBehaviour
 
         // Accepts half a screen width of margin on each side; for a width of 1000 the range is
         // -500 to 1500.
-        var leftedge = -0.5f * Screen.width;
-        var rightedge = Screen.width + 0.5f * Screen.width;
+        var leftedge = -SIZE_EDGE_COEF * Screen.width;
+        var rightedge = Screen.width + SIZE_EDGE_COEF * Screen.width;
 
 
         if (screenPos.x > leftedge) //在x方向方向不超过左边
