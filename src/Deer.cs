@@ -56,8 +56,7 @@ public class Deer : AnimalCharacter {
                     break;
             }
         } else if (this.AnimalAi.Attribute.IsFullAlertToVigilance) {
-            var state = this.AnimalAi.AnimalState;
-            if (state != AnimalState.General)
+            if (this.AnimalAi.AnimalState != AnimalState.General)
                 return;
             this.AnimalAi.AnimalVigilanceBehavior();
         }

@@ -51,11 +51,7 @@ public class LevelData
 
         public int Compare(LevelData a, LevelData b)
         {
-            int result = 0;
-
-            result = a.LevelContent.LevelNum.CompareTo(b.LevelContent.LevelNum);
-
-            return result;
+            return a.LevelContent.LevelNum.CompareTo(b.LevelContent.LevelNum);
 
         }
     }
