@@ -29,15 +29,15 @@ public class BgmSounds : BaseSinglton<BgmSounds>
         // The other track's data is cleared before ordering this one, so only one of the two
         // tracks stays loaded.
         _soundLoader.ClearSoundData(2001002);
-        _soundLoader.OrderSound(2001001);
-        _soundLoader.Play(2001001);
+        _soundLoader.OrderSound((int)SoundId.MainMenuBGM);
+        _soundLoader.Play((int)SoundId.MainMenuBGM);
     }
     /// <summary>
     /// 播放战斗音乐
     /// </summary>
     public void PlayMissionBgm()
     {
-        _soundLoader.ClearSoundData(2001001);
+        _soundLoader.ClearSoundData((int)SoundId.MainMenuBGM);
         _soundLoader.OrderSound(2001002);
         _soundLoader.Play(2001002);
     }
