@@ -352,8 +352,7 @@ public class SaveDataManager
     }
     public List<GunData> GetGunDataList()
     {
-        List<GunData> list = Data.GunDatas.Values.ToList();
-        return list;
+        return Data.GunDatas.Values.ToList();
     }
     /// <summary>
     /// Walks backwards so that RemoveAt does not shift the entries still to be checked. The list is
@@ -373,18 +372,15 @@ public class SaveDataManager
     }
     public List<MuzzlePartsData> GetMuzzlePartsDataList()
     {
-        List<MuzzlePartsData> list = Data.MuzzlePartsDatas.Values.ToList();
-        return list;
+        return Data.MuzzlePartsDatas.Values.ToList();
     }
     public List<SightData> GetSightDataList()
     {
-        List<SightData> list = Data.SightDatas.Values.ToList();
-        return list;
+        return Data.SightDatas.Values.ToList();
     }
     public List<LevelData> GetLevelDataList()
     {
-        List<LevelData> list = Data.LevelDatas.Values.ToList();
-        return list;
+        return Data.LevelDatas.Values.ToList();
     }
     #endregion
 
@@ -1062,8 +1058,7 @@ public class SaveDataManager
     }
     public float GetActivenessPercent()
     {
-        // The same 100 as MaxActiveness.
-        return Activeness / 100f;
+        return Activeness / (float)MaxActiveness;
     }
     void WhenActivenessFull()
     {

@@ -103,8 +103,7 @@ public class SoundManager : MonoBehaviour
                 break;
         }
 
-        SoundData soundData = new SoundData(audioSource, content.SoundType, audioSource.volume);
-        return soundData;
+        return new SoundData(audioSource, content.SoundType, audioSource.volume);
     }
 
     /// <summary>
