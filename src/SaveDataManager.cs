@@ -121,8 +121,7 @@ public class SaveDataManager
     {
         get
         {
-            int value = PlayerPrefs.GetInt(SaveDataVersionKeyOfPlayerPrefs, 10);
-            return (SaveDataVersion)value;
+            return (SaveDataVersion)PlayerPrefs.GetInt(SaveDataVersionKeyOfPlayerPrefs, (int)SaveDataVersion.Version10);
         }
     }
     bool NeedUpdateSaveDataVersion
