@@ -33,8 +33,8 @@ public class LootBoxRewardContent : BaseContent
         {
             // The integer Range excludes its maximum, so every entry is equally likely. An empty
             // list gives index 0, and the indexer throws.
-            var randomCount = UnityEngine.Random.Range(0, RandomCountList.Count);
-            return new DropReward(ItemId, RandomCountList[randomCount]);
+            var randomIndex = UnityEngine.Random.Range(0, RandomCountList.Count);
+            return new DropReward(ItemId, RandomCountList[randomIndex]);
         }
     }
 
