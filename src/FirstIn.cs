@@ -14,7 +14,7 @@ public class FirstIn : MonoBehaviour
         // The splash sprite is set before language setup runs.
         ImgSplash.sprite = UtilsTools.LoadSprite(LORROFEN_SPLASH_PATH);
 
-        LanguageManager.Instance.LanugageDependentSystem();
+        LanguageManager.Instance.LoadSavedLanguage();
         // The splash stays for 3 seconds before the MainMenu scene loads.
         TimerManager.Instance.AddDelayInvoke(3f, () =>
            {

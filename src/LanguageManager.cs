@@ -30,7 +30,7 @@ public class LanguageManager
                     if (_instance == null)
                     {
                         LanguageManager manager = new LanguageManager();
-                        manager.LanugageDependentSystem();
+                        manager.LoadSavedLanguage();
                         _instance = manager;
                     }
                 }
@@ -47,7 +47,7 @@ public class LanguageManager
     /// <summary>
     /// Loads the saved language; 0 means none was saved, which gives the default.
     /// </summary>
-    public void LanugageDependentSystem()
+    public void LoadSavedLanguage()
     {
         int saved = PlayerPrefs.GetInt(LANGUAGE_TYPE_KEY, 0);
         LoadLanguage(saved == 0 ? DEFAULT_LANGUAGE_TYPE : (LanguageType)saved);
