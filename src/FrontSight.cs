@@ -128,8 +128,7 @@ public class FrontSight : MonoBehaviour
             // Reset to the crosshair before offsetting so offsets do not pile up across calls.
             this._shootCenter.position = this.transform.position;
             this._shootCenter.anchoredPosition += new Vector2(offsetX, offsetY);
-            Vector3 screenPos = UIManager.Instance.UiCamera.WorldToScreenPoint(_shootCenter.position);
-            return screenPos;
+            return UIManager.Instance.UiCamera.WorldToScreenPoint(_shootCenter.position);
         }
     }
 
@@ -143,8 +142,7 @@ public class FrontSight : MonoBehaviour
             float offsetY = UnityEngine.Random.Range(-sightRange, sightRange);
             this._shootCenter.position = this.transform.position;
             this._shootCenter.anchoredPosition += new Vector2(offsetX, offsetY);
-            Vector3 screenPos = UIManager.Instance.UiCamera.WorldToScreenPoint(_shootCenter.position);
-            return screenPos;
+            return UIManager.Instance.UiCamera.WorldToScreenPoint(_shootCenter.position);
         }
     }
 
@@ -152,8 +150,7 @@ public class FrontSight : MonoBehaviour
     {
         get
         {
-            Vector3 screenPos = UIManager.Instance.UiCamera.WorldToScreenPoint(transform.position);
-            return screenPos;
+            return UIManager.Instance.UiCamera.WorldToScreenPoint(transform.position);
         }
     }
 

@@ -66,9 +66,7 @@ public class PlayerBuilder
     /// </summary>
     public static CharacterData CreateCharacter(GunContent characterContent)
     {
-        CharacterData characterData;
         GameObject obj = UtilsTools.LoadGameObject(characterContent.CharacterPath);
-        characterData = obj.GetComponent<CharacterData>();
-        return characterData;
+        return obj.GetComponent<CharacterData>();
     }
 }
