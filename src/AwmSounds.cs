@@ -20,9 +20,9 @@ public class AwmSounds : BaseSinglton<AwmSounds>, ISilenceSound
         _soundLoader.OrderSound(3001002);
         _soundLoader.OrderSound(3001003);
         _soundLoader.OrderSound(3001004);
-        _soundLoader.OrderSound(3000001);
-        _soundLoader.OrderSound(3000002);
-        _soundLoader.OrderSound(3000003);
+        _soundLoader.OrderSound((int)SoundId.OpenSight);
+        _soundLoader.OrderSound((int)SoundId.CloseSight);
+        _soundLoader.OrderSound((int)SoundId.BulletDrop);
     }
     public override void Build()
     {
@@ -49,13 +49,13 @@ public class AwmSounds : BaseSinglton<AwmSounds>, ISilenceSound
                 _soundLoader.Play(3001004, delay);
                 break;
             case GunSoundType.OpenSight:
-                _soundLoader.Play(3000001, delay);
+                _soundLoader.Play((int)SoundId.OpenSight, delay);
                 break;
             case GunSoundType.CloseSight:
-                _soundLoader.Play(3000002, delay);
+                _soundLoader.Play((int)SoundId.CloseSight, delay);
                 break;
             case GunSoundType.ShellOut:
-                _soundLoader.Play(3000003, delay);
+                _soundLoader.Play((int)SoundId.BulletDrop, delay);
                 break;
             default:
                 break;

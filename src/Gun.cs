@@ -420,7 +420,7 @@ public class GunUpgradeCost
             CostInfo[] costArr = new CostInfo[2];
             // Slot 0 must stay the money entry and slot 1 the fragment entry, to match MONEY_INDEX
             // and FRAGMENT_INDEX.
-            costArr[0] = new CostInfo(1001001, int.Parse(costString[0]));
+            costArr[0] = new CostInfo(SpecialItemId.Money, int.Parse(costString[0]));
             costArr[1] = new CostInfo(itemId, int.Parse(costString[1]));
             // lv rises by one per entry, so keys never repeat and Add never finds a duplicate.
             DicUpgradeCost.Add(lv, costArr);

@@ -111,7 +111,7 @@ public class GunData
 
             for (int i = 0; i < costList.Length; i++)
             {
-                if (costList[i].Itemid == 1001001)
+                if (costList[i].Itemid == SpecialItemId.Money)
                 {
                     return SaveDataManager.Instance.Money < costList[i].Count;
                 }

@@ -266,7 +266,7 @@ public class PlayerController : MonoBehaviour
                 {
                     // Maps zoom 1 to 16 onto 0 to 1; at 8.5x it is 0.5 and speed is 1100, between
                     // 1700 and 500.
-                    float richorSightSpeedCof = (this.Sighting.CurEnlargementFactor - 1) / (16 - 1);
+                    float richorSightSpeedCof = (this.Sighting.CurEnlargementFactor - Sighting.BASE_ENLARGEMENT_FACTOR) / (Sighting.REFERENCE_SIGHTING_ENLARGEMENT_FACTOR - Sighting.BASE_ENLARGEMENT_FACTOR);
                     rotaSpeedX = Mathf.Lerp(SIGHTING_ROTA_SPEED_X, ROTA_SPEED_X_16X, richorSightSpeedCof);
                     rotaSpeedY = Mathf.Lerp(SIGHTING_ROTA_SPEED_Y, ROTA_SPEED_Y_16X, richorSightSpeedCof);
                 }

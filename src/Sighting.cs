@@ -270,7 +270,7 @@ public class Sighting : MonoBehaviour
             {
                 value = _minEnlargementFactor;
             }
-            if (value < 1)
+            if (value < BASE_ENLARGEMENT_FACTOR)
             {
                 throw new Exception("放大倍数小于倍数1,请检查配表是否出错！！！");
             }
@@ -473,7 +473,7 @@ public class Sighting : MonoBehaviour
     {
         // This maps 1x to 0 and 16x to 1, so 4x gives 3/15 = 0.2. Lerp clamps t to 1, so zoom
         // above 16x uses the 16x values.
-        float lerpT = (CurEnlargementFactor - 1) / (REFERENCE_SIGHTING_ENLARGEMENT_FACTOR - BASE_ENLARGEMENT_FACTOR);
+        float lerpT = (CurEnlargementFactor - BASE_ENLARGEMENT_FACTOR) / (REFERENCE_SIGHTING_ENLARGEMENT_FACTOR - BASE_ENLARGEMENT_FACTOR);
         _sightRecoverySpeed = CurGunProperty.SightRecoverySpeed;
         _waggleMaxExpand = Mathf.Lerp(CurGunProperty.WaggleMaxSightExpand, CurGunProperty.WaggleMaxSightExpandIn16X, lerpT);
         _waggleChangeExpandSpeed = CurGunProperty.WaggleExpandSpeed;
