@@ -66,8 +66,8 @@ public class CameraManageer : BaseSinglton<CameraManageer> {
     }
 
     private CameraWin CreateCameraWin() {
-        var shoot = UtilsTools.LoadGameObject("Camera/CameraWin");
-        _cameraWin = CameraWin.BuildBind(shoot);
+        var win = UtilsTools.LoadGameObject("Camera/CameraWin");
+        _cameraWin = CameraWin.BuildBind(win);
         _cameraWin.CloseRender();
         _cameraWin.SetVisble(false);
         _cameraWin.transform.SetParent(transform);

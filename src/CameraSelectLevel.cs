@@ -20,12 +20,12 @@ public class CameraSelectLevel : MonoBehaviour,ICamera {
     }
 
     public static CameraSelectLevel BuidBind(GameObject obj) {
-        var cameraShoot = obj.GetComponent<CameraSelectLevel>();
-        if (cameraShoot != null)
-            return cameraShoot;
-        cameraShoot = obj.AddComponent<CameraSelectLevel>();
-        cameraShoot.Init();
-        return cameraShoot;
+        var cameraSelectLevel = obj.GetComponent<CameraSelectLevel>();
+        if (cameraSelectLevel != null)
+            return cameraSelectLevel;
+        cameraSelectLevel = obj.AddComponent<CameraSelectLevel>();
+        cameraSelectLevel.Init();
+        return cameraSelectLevel;
     }
 
     private void Init() {

@@ -26,12 +26,12 @@ public class CameraWin : MonoBehaviour, ICamera {
     public delegate void OnLerpMoveEndHandle();
 
     public static CameraWin BuildBind(GameObject obj) {
-        var desert = obj.GetComponent<CameraWin>();
-        if (desert != null)
-            return desert;
-        desert = obj.AddComponent<CameraWin>();
-        desert.Init();
-        return desert;
+        var bind = obj.GetComponent<CameraWin>();
+        if (bind != null)
+            return bind;
+        bind = obj.AddComponent<CameraWin>();
+        bind.Init();
+        return bind;
     }
 
     private Camera _camera;

@@ -75,8 +75,8 @@ public class Kar98kSounds : BaseSinglton<Kar98kSounds>, ISilenceSound
     /// </summary>
     public void NoiseSuppression(float volume, float pitch)
     {
-        var as1 = _soundLoader.GetAudioSource((int)SoundId.Kar98KFire1);
-        as1.volume = volume;
-        as1.pitch = pitch;
+        var audioSource = _soundLoader.GetAudioSource((int)SoundId.Kar98KFire1);
+        audioSource.volume = volume;
+        audioSource.pitch = pitch;
     }
 }

@@ -62,8 +62,8 @@ public class M24Sounds : BaseSinglton<M24Sounds>, ISilenceSound
     /// </summary>
     public void NoiseSuppression(float volume, float pitch)
     {
-        var as1 = _soundLoader.GetAudioSource((int)SoundId.M24Fire1);
-        as1.volume = volume;
-        as1.pitch = pitch;
+        var audioSource = _soundLoader.GetAudioSource((int)SoundId.M24Fire1);
+        audioSource.volume = volume;
+        audioSource.pitch = pitch;
     }
 }

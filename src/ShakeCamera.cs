@@ -23,12 +23,12 @@ public class ShakeCamera:MonoBehaviour {
     private Camera _selfCamera;
 
     public static ShakeCamera BuildBind(GameObject obj) {
-        var desert = obj.GetComponent<ShakeCamera>();
-        if (desert != null)
-            return desert;
-        desert = obj.AddComponent<ShakeCamera>();
-        desert.Init();
-        return desert;
+        var bind = obj.GetComponent<ShakeCamera>();
+        if (bind != null)
+            return bind;
+        bind = obj.AddComponent<ShakeCamera>();
+        bind.Init();
+        return bind;
     }
 
     /// <summary>

@@ -61,8 +61,8 @@ public class VssSounds : BaseSinglton<VssSounds>, ISilenceSound
     /// </summary>
     public void NoiseSuppression(float volume, float pitch)
     {
-        var as1 = _soundLoader.GetAudioSource((int)SoundId.VssFire);
-        as1.volume = volume;
-        as1.pitch = pitch;
+        var audioSource = _soundLoader.GetAudioSource((int)SoundId.VssFire);
+        audioSource.volume = volume;
+        audioSource.pitch = pitch;
     }
 }
