@@ -95,26 +95,26 @@ public class CameraShoot : MonoBehaviour, ICamera {
                 }
                 break;
             case UpliftState.Uping:
-                var curUpX1 = CurUpX;
-                curUpX1 = Mathf.Lerp(curUpX1, _aimUpliftX, Time.fixedDeltaTime * _upliftLerpSpeed);
+                var upliftX = CurUpX;
+                upliftX = Mathf.Lerp(upliftX, _aimUpliftX, Time.fixedDeltaTime * _upliftLerpSpeed);
                 // The 0.1 degree threshold ends the lerp, which would otherwise only approach the
                 // target and never reach it.
-                if (Mathf.Abs(curUpX1 - _aimUpliftX) < 0.1f) {
+                if (Mathf.Abs(upliftX - _aimUpliftX) < 0.1f) {
                     _curUpliftState = UpliftState.Recovery;
                     _curRecoverySpeed = 0;
                 }
-                SetUpligtAngle(curUpX1);
+                SetUpligtAngle(upliftX);
                 break;
             case UpliftState.Recovery:
                 _curRecoverySpeed += Time.fixedDeltaTime * _recoveryAcc;
-                var curUpX2 = CurUpX;
+                var recoveryX = CurUpX;
                 // The lerp factor grows each step, so the return starts slow and speeds up. With
                 // acc 5 and a 0.02 step it grows by 0.1 per step.
-                curUpX2 = Mathf.Lerp(curUpX2, ORIGINALX, Time.fixedDeltaTime * _curRecoverySpeed);
-                if (Mathf.Abs(curUpX2) < 0.1f) {
+                recoveryX = Mathf.Lerp(recoveryX, ORIGINALX, Time.fixedDeltaTime * _curRecoverySpeed);
+                if (Mathf.Abs(recoveryX) < 0.1f) {
                     _curUpliftState = UpliftState.None;
                 }
-                SetUpligtAngle(curUpX2);
+                SetUpligtAngle(recoveryX);
                 break;
         }
     }

@@ -120,10 +120,10 @@ public class Kar98KAnimController : PlayerAnimController
     /// </summary>
     AnimationClip GetClipFromDic(string clipName)
     {
-        AnimationClip _clip ;
-        if (DicClips.TryGetValue(clipName, out _clip))
+        AnimationClip clip ;
+        if (DicClips.TryGetValue(clipName, out clip))
         {
-            return _clip;
+            return clip;
         }
         return null;
     }
@@ -185,9 +185,9 @@ public class Kar98KAnimController : PlayerAnimController
             //抛壳音效
             PlaySoundShellOut();
             //产生弹壳
-            var _temp = BulletForOutShellObj.New();
-            _temp.Obj.SetActive(true);
-            _temp.BulletForShellOut.PushShell(PlayerState.CurGunType, CharacterData.PlayerController.ShellOutPos, BaseSinglton<PlayerData>.Instance.BulletInfo.ShellOutHaveWarHead);
+            var shellObj = BulletForOutShellObj.New();
+            shellObj.Obj.SetActive(true);
+            shellObj.BulletForShellOut.PushShell(PlayerState.CurGunType, CharacterData.PlayerController.ShellOutPos, BaseSinglton<PlayerData>.Instance.BulletInfo.ShellOutHaveWarHead);
             // Cleared after ejection so a repeat event does not throw a second case.
             BaseSinglton<PlayerData>.Instance.BulletInfo.CutShell();
         }

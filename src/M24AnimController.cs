@@ -94,10 +94,10 @@ public class M24AnimController : PlayerAnimController
     /// </summary>
     public AnimationClip GetClipFromDic(string clipName)
     {
-        AnimationClip _clip;
-        if (DicClips.TryGetValue(clipName, out _clip))
+        AnimationClip clip;
+        if (DicClips.TryGetValue(clipName, out clip))
         {
-            return _clip;
+            return clip;
         }
         return null;
     }
@@ -152,9 +152,9 @@ public class M24AnimController : PlayerAnimController
             //抛壳音效
             PlaySoundShellOut();
             //产生弹壳
-            var _temp = BulletForOutShellObj.New();
-            _temp.Obj.SetActive(true);
-            _temp.BulletForShellOut.PushShell(PlayerState.CurGunType, CharacterData.PlayerController.ShellOutPos, BaseSinglton<PlayerData>.Instance.BulletInfo.ShellOutHaveWarHead);
+            var shellObj = BulletForOutShellObj.New();
+            shellObj.Obj.SetActive(true);
+            shellObj.BulletForShellOut.PushShell(PlayerState.CurGunType, CharacterData.PlayerController.ShellOutPos, BaseSinglton<PlayerData>.Instance.BulletInfo.ShellOutHaveWarHead);
             BaseSinglton<PlayerData>.Instance.BulletInfo.CutShell();
         }
     }

@@ -145,38 +145,38 @@ public abstract class PlayerAnimController : MonoBehaviour ,IPlayerAnimControlle
     /// </summary>
     protected virtual void RefreshFireHitInfo()
     {
-        Vector3 _startPos ;
+        Vector3 startPos ;
         //choose pos type
-        GunViewType _curViewType = BaseSinglton<PlayerData>.Instance.CurGunViewType;
+        GunViewType curViewType = BaseSinglton<PlayerData>.Instance.CurGunViewType;
         // Any view type other than FrontSight or Sighting casts no shot, leaving HitTargetInfo
         // from the previous shot.
-        if (_curViewType == GunViewType.FrontSight)
+        if (curViewType == GunViewType.FrontSight)
         {
             // When the sight overlay is hidden a separate fallback screen position is used, so hip
             // shots still have an origin.
             if (FrontSight.SightIsVisble)
             {
-                _startPos = FrontSight.ShootScreenPos;
+                startPos = FrontSight.ShootScreenPos;
             }
             else
             {
-                _startPos = FrontSight.ShootScreenPosOnDisable;
+                startPos = FrontSight.ShootScreenPosOnDisable;
             }
-            BaseSinglton<ShootDamageJudge>.Instance.ShootTo(_startPos, BaseSinglton<PlayerData>.Instance.CurGunProperty);
+            BaseSinglton<ShootDamageJudge>.Instance.ShootTo(startPos, BaseSinglton<PlayerData>.Instance.CurGunProperty);
             //change sight by shoot
             FrontSight.ChangeSightByShoot();
         }
-        else if (_curViewType == GunViewType.Sighting)
+        else if (curViewType == GunViewType.Sighting)
         {
             if (Sighting.SightIsVisble)
             {
-                _startPos = Sighting.ShootScreenPos;
+                startPos = Sighting.ShootScreenPos;
             }
             else
             {
-                _startPos = Sighting.ShootScreenPosOnDisable;
+                startPos = Sighting.ShootScreenPosOnDisable;
             }
-            BaseSinglton<ShootDamageJudge>.Instance.ShootTo(_startPos, BaseSinglton<PlayerData>.Instance.CurGunProperty);
+            BaseSinglton<ShootDamageJudge>.Instance.ShootTo(startPos, BaseSinglton<PlayerData>.Instance.CurGunProperty);
             //change sight by shoot
             Sighting.ChangeSightByShoot();
         }

@@ -241,12 +241,12 @@ public class PlayerController : MonoBehaviour
         float rotaSpeedY;
         this.GetCurRotaSpeed(out rotaSpeedX,out rotaSpeedY);
         // Uses the frame delta, not the fixed step, since this is driven by per-frame input.
-        float offsetFov = Time.deltaTime * axisV2.x * rotaSpeedX;
-        float offsetRota = Time.deltaTime * axisV2.y * rotaSpeedY;
+        float offsetYaw = Time.deltaTime * axisV2.x * rotaSpeedX;
+        float offsetPitch = Time.deltaTime * axisV2.y * rotaSpeedY;
         // Vertical input goes to pitch, negated so pushing up tilts the view up; horizontal goes
         // to yaw.
-        inputAxis.x += (-offsetRota);
-        inputAxis.y += offsetFov;
+        inputAxis.x += (-offsetPitch);
+        inputAxis.y += offsetYaw;
         this._rotaTempInputAxis += inputAxis;
     }
 
@@ -266,9 +266,9 @@ public class PlayerController : MonoBehaviour
                 {
                     // Maps zoom 1 to 16 onto 0 to 1; at 8.5x it is 0.5 and speed is 1100, between
                     // 1700 and 500.
-                    float richorSightSpeedCof = (this.Sighting.CurEnlargementFactor - Sighting.BASE_ENLARGEMENT_FACTOR) / (Sighting.REFERENCE_SIGHTING_ENLARGEMENT_FACTOR - Sighting.BASE_ENLARGEMENT_FACTOR);
-                    rotaSpeedX = Mathf.Lerp(SIGHTING_ROTA_SPEED_X, ROTA_SPEED_X_16X, richorSightSpeedCof);
-                    rotaSpeedY = Mathf.Lerp(SIGHTING_ROTA_SPEED_Y, ROTA_SPEED_Y_16X, richorSightSpeedCof);
+                    float zoomLerpT = (this.Sighting.CurEnlargementFactor - Sighting.BASE_ENLARGEMENT_FACTOR) / (Sighting.REFERENCE_SIGHTING_ENLARGEMENT_FACTOR - Sighting.BASE_ENLARGEMENT_FACTOR);
+                    rotaSpeedX = Mathf.Lerp(SIGHTING_ROTA_SPEED_X, ROTA_SPEED_X_16X, zoomLerpT);
+                    rotaSpeedY = Mathf.Lerp(SIGHTING_ROTA_SPEED_Y, ROTA_SPEED_Y_16X, zoomLerpT);
                 }
                 break;
             default:

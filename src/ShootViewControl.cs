@@ -72,23 +72,23 @@ public class ShootViewControl : MonoBehaviour
             Vector2 fingerTwoDelta = Vector2.zero;
             // Counts how many of the two tracked fingers were found this frame; the pinch is
             // applied only when both were.
-            int getTargetIndex = 0;
+            int foundFingerCount = 0;
             for (int i = 0; i < Input.touches.Length; i++)
             {
                 if (Input.touches[i].fingerId == _listFingerId[0])
                 {
                     fingerOnePos = Input.touches[i].position;
                     fingerOneDelta = Input.touches[i].deltaPosition;
-                    getTargetIndex++;
+                    foundFingerCount++;
                 }
                 if (Input.touches[i].fingerId == _listFingerId[1])
                 {
                     fingerTwoPos = Input.touches[i].position;
                     fingerTwoDelta = Input.touches[i].deltaPosition;
-                    getTargetIndex++;
+                    foundFingerCount++;
                 }
             }
-            if (getTargetIndex == 2)
+            if (foundFingerCount == 2)
             {
 
 
