@@ -34,24 +34,24 @@ public class UiSightExhibition
         TimerManager.Instance.UpdateEvent -= CheckReady;
         TimerManager.Instance.UpdateEvent += CheckReady;
 
-        SightingContent temp = UtilsTools.FindSightingContent(sightId);
+        SightingContent sightingContent = UtilsTools.FindSightingContent(sightId);
 
         // A path that is already cached or loading is never loaded twice; CheckReady picks it up
         // when it arrives.
-        if (_dicSightClone.ContainsKey(temp.PrefabPath))
+        if (_dicSightClone.ContainsKey(sightingContent.PrefabPath))
         {
             return;
         }
 
-        if (_dicLoadStates.ContainsKey(temp.PrefabPath))
+        if (_dicLoadStates.ContainsKey(sightingContent.PrefabPath))
         {
             return;
         }
 
-        AsyncInstantiateGameObjectState loadState = ResourcesManager.Instance.AsyncInstantiateGameObject(temp.PrefabPath,
-            (clone) => OnAsyncLoadInstantiateComplete(clone, temp.PrefabPath));
+        AsyncInstantiateGameObjectState loadState = ResourcesManager.Instance.AsyncInstantiateGameObject(sightingContent.PrefabPath,
+            (clone) => OnAsyncLoadInstantiateComplete(clone, sightingContent.PrefabPath));
 
-        _dicLoadStates.Add(temp.PrefabPath, loadState);
+        _dicLoadStates.Add(sightingContent.PrefabPath, loadState);
     }
 
     /// <summary>
@@ -60,11 +60,11 @@ public class UiSightExhibition
     /// </summary>
     private void CheckReady()
     {
-        SightingContent temp = UtilsTools.FindSightingContent(_waitShowId);
-        if (_dicSightClone.ContainsKey(temp.PrefabPath))
+        SightingContent sightingContent = UtilsTools.FindSightingContent(_waitShowId);
+        if (_dicSightClone.ContainsKey(sightingContent.PrefabPath))
         {
-            Reinitialize(_dicSightClone[temp.PrefabPath]);
-            Texture tex = UtilsTools.LoadTexture(temp.TexturePath);
+            Reinitialize(_dicSightClone[sightingContent.PrefabPath]);
+            Texture tex = UtilsTools.LoadTexture(sightingContent.TexturePath);
             SetTexture(tex);
             _isReadyToShow = true;
             TimerManager.Instance.UpdateEvent -= CheckReady;
@@ -119,9 +119,9 @@ public class UiSightExhibition
 
     public GameObject GetCurExhibitionClone()
     {
-        SightingContent temp = UtilsTools.FindSightingContent(_waitShowId);
+        SightingContent sightingContent = UtilsTools.FindSightingContent(_waitShowId);
         // Throws if the current sight has not finished loading; check IsReadyToShow first.
-        return _dicSightClone[temp.PrefabPath];
+        return _dicSightClone[sightingContent.PrefabPath];
     }
 
     private void SetTexture(Texture tex)
