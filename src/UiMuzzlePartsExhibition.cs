@@ -101,7 +101,7 @@ public class UiMuzzlePartsExhibition
         clone.SetActive(false);
         clone.transform.SetParent(_clonePool);
         // Clones are moved to layer 12, presumably the one the preview camera draws.
-        UtilsTools.SetLayer(clone, 12);
+        UtilsTools.SetLayer(clone, (int)LayerType.InGameUI3D);
         // Add throws on a duplicate path; the load-state check in LoadMuzzleParts is what prevents
         // a second completion.
         _dicMuzzlePartsClone.Add(prefabPath, clone);

@@ -77,7 +77,7 @@ public class UiSightExhibition
         // placed on a gun.
         clone.SetActive(false);
         clone.transform.SetParent(_clonePool);
-        UtilsTools.SetLayer(clone, 12);
+        UtilsTools.SetLayer(clone, (int)LayerType.InGameUI3D);
 
         _dicSightClone.Add(prefabPath, clone);
     }
