@@ -337,13 +337,13 @@ public class UiGunExhibition
 
         _dicLoadStates.Clear();
 
-        List<GameObject> keysList = _dicGunClone.Values.ToList();
+        List<GameObject> clones = _dicGunClone.Values.ToList();
 
         // The list is a copy of the dictionary values, so destroying objects does not disturb the
         // dictionary while it is read.
-        for (int i = keysList.Count - 1; i >= 0; i--)
+        for (int i = clones.Count - 1; i >= 0; i--)
         {
-            Object.Destroy(keysList[i]);
+            Object.Destroy(clones[i]);
         }
 
         _dicGunClone.Clear();

@@ -38,10 +38,10 @@ public class UiMuzzlePartsExhibition
 
     public UiMuzzlePartsExhibition()
     {
-        GameObject _clonePoolGameObj = new GameObject("UiMuzzlePartsExhibitionPool");
+        GameObject clonePoolGameObj = new GameObject("UiMuzzlePartsExhibitionPool");
         // The pool outlives scene loads, so cached clones stay until ClearAllCloneAndInfo.
-        GameObject.DontDestroyOnLoad(_clonePoolGameObj);
-        _clonePool = _clonePoolGameObj.transform;
+        GameObject.DontDestroyOnLoad(clonePoolGameObj);
+        _clonePool = clonePoolGameObj.transform;
         _isReadyToShow = false;
     }
 
@@ -148,12 +148,12 @@ public class UiMuzzlePartsExhibition
         _dicLoadStates.Clear();
 
         // 清除克隆体
-        List<GameObject> _cloneList = _dicMuzzlePartsClone.Values.ToList();
+        List<GameObject> cloneList = _dicMuzzlePartsClone.Values.ToList();
         // The values are copied to a list first so the dictionary is not enumerated while objects
         // are destroyed.
-        for (int i = _cloneList.Count - 1; i >= 0; i--)
+        for (int i = cloneList.Count - 1; i >= 0; i--)
         {
-            GameObject.Destroy(_cloneList[i]);
+            GameObject.Destroy(cloneList[i]);
         }
         _dicMuzzlePartsClone.Clear();
         _renderers = null;
