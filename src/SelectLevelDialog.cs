@@ -350,8 +350,7 @@ public class SelectLevelDialog : BaseDialog<SelectLevelDialog>
         }
         else
         {
-            LevelItemComponet com = new LevelItemComponet(UIComType.LevelItem, _levelItemContent);
-            return com;
+            return new LevelItemComponet(UIComType.LevelItem, _levelItemContent);
         }
     }
     /// <summary>
@@ -385,9 +384,7 @@ public class SelectLevelDialog : BaseDialog<SelectLevelDialog>
 
     private void ShowLevelInfo(LevelData levelData)
     {
-        LevelContent level = levelData.LevelContent;
-
-        _uiLevelInfo.ShowInfo(level);
+        _uiLevelInfo.ShowInfo(levelData.LevelContent);
        
     }
 

@@ -781,8 +781,7 @@ public class UiGunPropertyInfo {
 	}
 
 	private float CalculFiringRateValue(int gunLv, GunContent gunContent) {
-		float firingRate = gunContent.GetExhibitionFiringRate(gunLv);
-		return firingRate;
+		return gunContent.GetExhibitionFiringRate(gunLv);
 	}
 
 	/// <summary>
@@ -812,8 +811,7 @@ public class UiGunPropertyInfo {
 	}
 
 	private int CalculMagazineValue(int gunLv, GunContent gunContent) {
-		int magazine = gunContent.GetExhibitionMagazine(gunLv);
-		return magazine;
+		return gunContent.GetExhibitionMagazine(gunLv);
 	}
 
 	/// <summary>
