@@ -78,7 +78,7 @@ public class CameraManageer : BaseSinglton<CameraManageer> {
     /// 在游戏开始界面才会有该相机
     /// </summary>
     public void BuildCameraSelectLevel(GameObject obj) {
-        _cameraSelectLevel = CameraSelectLevel.BuidBind(obj);
+        _cameraSelectLevel = CameraSelectLevel.BuildBind(obj);
     }
 
     /// <summary>

@@ -19,7 +19,7 @@ public class CameraSelectLevel : MonoBehaviour,ICamera {
         get { return _camera; }
     }
 
-    public static CameraSelectLevel BuidBind(GameObject obj) {
+    public static CameraSelectLevel BuildBind(GameObject obj) {
         var cameraSelectLevel = obj.GetComponent<CameraSelectLevel>();
         if (cameraSelectLevel != null)
             return cameraSelectLevel;

@@ -44,10 +44,10 @@ public class GameDialog : BaseDialog<GameDialog>
     public override void Init()
     {
         base.Init();
-        _sighting = global::Sighting.BuildBand(PanelTran.Find("UISighting").gameObject);
+        _sighting = global::Sighting.BuildBind(PanelTran.Find("UISighting").gameObject);
         _frontSight = global::FrontSight.BuildBind(PanelTran.Find("UIFrontSight").gameObject);
         _shootViewControl = ShootViewControl.BuildBind(PanelTran.Find("ShootViewControl").gameObject);
-        _moveControl = MoveControl.BuildBand(PanelTran.Find("ControlMove").gameObject);
+        _moveControl = MoveControl.BuildBind(PanelTran.Find("ControlMove").gameObject);
         _shootControl = global::ShootControl.BuildBind(PanelTran.Find("ControlGun/BtnShoot").gameObject);
         _reloadControl = global::ReloadControl.BuildBind(PanelTran.Find("ControlGun/BtnReload").gameObject);
         _sightingControl = SightingControl.BuildBind(PanelTran.Find("ControlGun/BtnSighting").gameObject);
@@ -60,7 +60,7 @@ public class GameDialog : BaseDialog<GameDialog>
 
         _uiAlertInfo = UiAlertInfo.BuildBind(PanelTran.Find("GuardInfo").gameObject);
 
-        _uiShootTarget = UiShootTarget.BuidBind(PanelTran.Find("HitInfo").gameObject);
+        _uiShootTarget = UiShootTarget.BuildBind(PanelTran.Find("HitInfo").gameObject);
 
         _txtLevelInfo = PanelTran.Find("LevelInfo/TxtLevelInfo").GetComponent<Text>();
         _txtProcess = PanelTran.Find("LevelInfo/TxtLevelInfo/TxtProcess").GetComponent<Text>();

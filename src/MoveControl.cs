@@ -21,7 +21,7 @@ public class MoveControl : MonoBehaviour
     /// Returns an existing component as is; only a new one is initialised and its handlers
     /// subscribed.
     /// </summary>
-    public static MoveControl BuildBand(GameObject obj)
+    public static MoveControl BuildBind(GameObject obj)
     {
         MoveControl bind = obj.GetComponent<MoveControl>();
         if (bind != null)

@@ -294,7 +294,7 @@ public class Sighting : MonoBehaviour
         }
     }
 
-    public static Sighting BuildBand(GameObject obj)
+    public static Sighting BuildBind(GameObject obj)
     {
         var result = obj.GetComponent<Sighting>();
         if (result != null)

@@ -42,7 +42,7 @@ public class UiShootTarget : MonoBehaviour
     /// <summary>
     /// Returns an existing component, so Init runs only once per object.
     /// </summary>
-    public static UiShootTarget BuidBind(GameObject obj)
+    public static UiShootTarget BuildBind(GameObject obj)
     {
         UiShootTarget showComp = obj.GetComponent<UiShootTarget>();
         if (showComp != null)
